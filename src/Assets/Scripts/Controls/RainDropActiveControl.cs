@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class RainDropActiveControl : MonoBehaviour
+{
+    public void AnimationFinish()
+    {
+        transform.parent.gameObject.SetActive(false);
+    }
+}

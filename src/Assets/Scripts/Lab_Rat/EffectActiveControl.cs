@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class EffectActiveControl : MonoBehaviour {
+    public void AnimationFinish() {
+        gameObject.SetActive(false);
+    }
+}

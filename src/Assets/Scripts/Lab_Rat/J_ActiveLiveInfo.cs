@@ -1,0 +1,11 @@
+using System;
+
+[Serializable]
+public class J_ActiveLiveInfo {
+    public int index;
+    public int liveType;
+    public int liveIndex;
+
+    public float posX;
+    public float posY;
+}

@@ -1,0 +1,11 @@
+using System;
+
+[Serializable]
+public class J_MixRecipe {
+    public int[] resourceLiveType;
+    public int[] resourceLiveIndex;
+    public int[] resourceRequireCount;
+    public int mixRequireCoin;
+    public int hatchSpendSeconds;
+    public int eggPrice;
+}

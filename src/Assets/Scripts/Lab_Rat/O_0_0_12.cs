@@ -1,0 +1,17 @@
+using UnityEngine;
+using NorvelixLibrary;
+
+public class O_0_0_12 : P_Live {
+    public override void ContactEvent(ThingKind param) {
+        if(param == new ThingKind(1, 0, 11) && M_DataManager.Instance.dbUser.nowQuizProgress >= 14) {
+            moveTimer = moveTime;
+            breakTimer = -2;
+
+            M_EventManager.Instance.PostNotification(EnumList.EVENT_TYPE.CREATE_EMOTION_BUBBLE, this, new CreateEmotionBubble(EmotionType.HAPPY, 3.0f, emotionPivot, this));
+            M_EventManager.Instance.PostNotification(EnumList.EVENT_TYPE.CREATE_INTERACTION_TEXT, this, new CreateInteractionText(LocalizationManager.instance.GetLocalizedValue("퀴즈멘트14"), VarList.interactionTextBasicColor, VarList.interactionTextBasicTime));
+            M_EventManager.Instance.PostNotification(EnumList.EVENT_TYPE.HAPPEN_INTERACTION, this, QuizType.INTER_0_0_12__1_0_11);
+        }
+
+        nowContactThingKind = new ThingKind(-1, -1, -1);
+    }
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+using NorvelixLibrary.EnumList;
+using NorvelixLibrary.StructList;
+
+public class O_0_0_21 : P_Live {
+	public override void ContactEvent (ThingKind param) {
+		if (param == new ThingKind(0, 0, 4) && M_DataManager.Instance.dbUser.nowQuizProgress >= 24) {//사과나무의자
+			moveTimer = moveTime;
+			breakTimer = -2f;
+			M_EventManager.Instance.PostNotification(EVENT_TYPE.CREATE_EMOTION_BUBBLE, 
+				this, new CreateEmotionBubble(EmotionType.FULL, 3f, emotionPivot, this));
+			M_EventManager.Instance.PostNotification(EVENT_TYPE.CREATE_INTERACTION_TEXT, this, 
+				new CreateInteractionText(LocalizationManager.instance.GetLocalizedValue("퀴즈멘트24"), 
+					VarList.interactionTextBasicColor, VarList.interactionTextBasicTime));
+			M_EventManager.Instance.PostNotification(EVENT_TYPE.CREATE_COIN_OBJECT, this, 
+				new CreateCoin(trans.position, coinObjectDropPos.position, 3000f));
+			M_EventManager.Instance.PostNotification(EVENT_TYPE.HAPPEN_INTERACTION, this, QuizType.INTER_0_0_21__0_0_4);
+		} else if (param == new ThingKind(0, 0, 23) && M_DataManager.Instance.dbUser.nowQuizProgress >= 26) {
+			moveTimer = moveTime;
+			breakTimer = -2f;
+			M_EventManager.Instance.PostNotification(EVENT_TYPE.CREATE_EMOTION_BUBBLE, 
+				this, new CreateEmotionBubble(EmotionType.ANGRY, 3f, emotionPivot, this));
+		}
+		nowContactThingKind = new ThingKind (-1, -1, -1);
+	}
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+using NorvelixLibrary.EnumList;
+using NorvelixLibrary.StructList;
+
+public class O_0_0_8 : P_Live {
+	public override void ContactEvent (ThingKind param) {
+		if (param == new ThingKind(1, 0, 7) && M_DataManager.Instance.dbUser.nowQuizProgress >= 10) {//당나귀
+			moveTimer = moveTime;
+			breakTimer = -2f;
+			M_EventManager.Instance.PostNotification(EVENT_TYPE.CREATE_EMOTION_BUBBLE, 
+				this, new CreateEmotionBubble(EmotionType.HOPE, 3f, emotionPivot, this));
+			M_EventManager.Instance.PostNotification(EVENT_TYPE.CREATE_INTERACTION_TEXT, this, 
+				new CreateInteractionText(LocalizationManager.instance.GetLocalizedValue("퀴즈멘트10"), 
+					VarList.interactionTextBasicColor, VarList.interactionTextBasicTime));
+			M_EventManager.Instance.PostNotification(EVENT_TYPE.HAPPEN_INTERACTION, this, QuizType.INTER_0_0_8__1_0_7);
+		}
+		nowContactThingKind = new ThingKind (-1, -1, -1);
+	}
+}
