@@ -1,4 +1,4 @@
-public class M_EventManager : NorvelixLibrary.EventManager {
+public class M_EventManager : NorvelixLibrary.EventManager.EventManager {
     private static M_EventManager instance = null;
     public static M_EventManager Instance {
         get {

@@ -1,0 +1,6 @@
+public enum SetRangeColliderType
+{
+    BASIC = 0,
+    GROUND = BASIC,
+    RIVER = 1,
+}

@@ -1,0 +1,5 @@
+public enum LanguageType
+{
+    KOREAN = 0,
+    ENGLISH = 1,
+}

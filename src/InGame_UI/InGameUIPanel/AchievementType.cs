@@ -1,0 +1,9 @@
+public enum AchievementType
+{
+    USE_SKILL = 38,
+}
+
+public enum DayAchievementType
+{
+    USE_SKILL = 4,
+}

@@ -1,0 +1,56 @@
+// Stand-in for UnityEngine.Events: an event with the calls a scene file would hold (a target object, a
+// method name and its arguments; Instantiate points them at the clone) and listeners added by code.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    [Serializable]
+    public class PersistentCall
+    {
+        public Object target;
+        public string method;
+        public object[] arguments;
+    }
+
+    [Serializable]
+    public class UnityEvent
+    {
+        public List<PersistentCall> persistentCalls = new List<PersistentCall>();
+        [NonSerialized] List<UnityAction> runtimeCalls = new List<UnityAction>();
+
+        /// <summary>What the scene file wires in the inspector (host API).</summary>
+        public void AddPersistentListener(Object target, string method, params object[] arguments)
+        {
+            persistentCalls.Add(new PersistentCall { target = target, method = method, arguments = arguments });
+        }
+        public void AddListener(UnityAction call) { Runtime.Add(call); }
+        public void RemoveListener(UnityAction call) { Runtime.Remove(call); }
+        public void RemoveAllListeners() { Runtime.Clear(); }
+        List<UnityAction> Runtime { get { return runtimeCalls ?? (runtimeCalls = new List<UnityAction>()); } }
+
+        public void Invoke()
+        {
+            foreach (PersistentCall call in persistentCalls.ToArray())
+            {
+                if (call.target == null) continue;
+                object[] args = call.arguments ?? new object[0];
+                MethodInfo m = null;
+                for (Type t = call.target.GetType(); t != null && m == null; t = t.BaseType)
+                    foreach (MethodInfo c in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (c.Name == call.method && c.GetParameters().Length == args.Length) { m = c; break; }
+                if (m == null) { Debug.LogError("UnityEvent: no method " + call.method + " on " + call.target); continue; }
+                try { m.Invoke(call.target, args.Length == 0 ? null : args); }
+                catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException ?? ex); }
+            }
+            foreach (UnityAction a in Runtime.ToArray())
+            {
+                try { a(); }
+                catch (Exception ex) { Debug.LogException(ex); }
+            }
+        }
+    }
+}
