@@ -2,7 +2,10 @@
 // their sprite, colour and sorting, and the orthographic Camera maps screen, viewport and world points.
 namespace UnityEngine
 {
-    public class Sprite : Object { }
+    public class Sprite : Object
+    {
+        public Rect textureRect = new Rect(0, 0, 100, 100);
+    }
     public class Font : Object { }
 
     public class Renderer : Component

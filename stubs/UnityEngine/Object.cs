@@ -131,6 +131,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             Component c = (Component)Activator.CreateInstance(type, true);
+            ObjectCloner.InitSerialized(c);
             c.Attach(this);
             components.Add(c);
             if (!EngineHost.loading && activeInHierarchy) EngineHost.Awaken(c);

@@ -68,6 +68,26 @@ namespace UnityEngine
             return EngineType(t) || t.IsDefined(typeof(SerializableAttribute), false);
         }
 
+        /// <summary>Unity's serializer never leaves a serialized array, list, string or [Serializable] field null.</summary>
+        internal static void InitSerialized(object target)
+        {
+            if (EngineType(target.GetType())) return;
+            foreach (FieldInfo f in Fields(target.GetType()))
+            {
+                if (f.GetValue(target) != null || EngineType(f.DeclaringType)) continue;
+                Type t = f.FieldType;
+                if (t == typeof(string)) f.SetValue(target, "");
+                else if (t.IsArray) f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
+                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(t));
+                else if (t.IsClass && !typeof(Object).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false))
+                {
+                    object v = Activator.CreateInstance(t, true);
+                    InitSerialized(v);
+                    f.SetValue(target, v);
+                }
+            }
+        }
+
         static void CopyFields(object from, object to, Dictionary<object, object> map)
         {
             foreach (FieldInfo f in Fields(from.GetType())) f.SetValue(to, Copy(f.GetValue(from), f.FieldType, map));
