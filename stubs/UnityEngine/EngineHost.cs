@@ -29,6 +29,8 @@ namespace UnityEngine
         public static event Action Updated;
         /// <summary>Called at the physics point of each frame (2D overlaps and trigger messages).</summary>
         public static event Action PhysicsStep;
+        /// <summary>Raised by Reset: stand-ins with process-wide state (SDK events, init flags) forget it.</summary>
+        internal static event Action Resetting;
 
         public static int ExceptionCount { get; internal set; }
         public static bool QuitRequested { get; internal set; }
@@ -48,6 +50,7 @@ namespace UnityEngine
         /// <summary>Forgets every object, scene and timer: a fresh process (the save stays on disk).</summary>
         public static void Reset()
         {
+            Resetting?.Invoke();
             foreach (GameObject go in roots.ToArray()) DestroyNow(go, false);
             roots.Clear(); pendingDestroy.Clear(); startQueue.Clear(); coroutines.Clear(); timers.Clear();
             scenes.Clear(); pendingLoad = null; loading = false; loadingScene = -1; ActiveSceneIndex = -1;
