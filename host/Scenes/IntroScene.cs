@@ -33,6 +33,23 @@ namespace GameHost
             localization.fontEnglish = new Font { name = "English" };
             localization.fontNumber = new Font { name = "Number" };
 
+            M_ThirdPartyManager thirdParty = managers.AddComponent<M_ThirdPartyManager>();
+            IapManager iap = managers.AddComponent<IapManager>();
+            thirdParty.percentTracker = managers.AddComponent<Percent.Event.PercentTracker>();
+            thirdParty.uniShare = managers.AddComponent<UniShare>();
+            iap.inapp_gem_0 = "inapp_gem_0";
+            iap.inapp_gem_1 = "inapp_gem_1";
+            iap.inapp_gem_2 = "inapp_gem_2";
+            iap.inapp_gem_3 = "inapp_gem_3";
+            iap.inapp_gem_4 = "inapp_gem_4";
+            iap.inapp_package_0 = "inapp_package_0";
+            iap.inapp_package_1 = "inapp_package_1";
+            iap.inapp_package_2 = "inapp_package_2";
+            iap.inapp_package_3 = "inapp_package_3";
+            managers.AddComponent<SocialPlatformManager>();
+            managers.AddComponent<O_Facebook>();
+            managers.AddComponent<M_AppsFlyer>();
+
             var load = new GameObject("Load").AddComponent<O_Load>();
             load.targetScene = Scenes.InGame;
             load.goOnStart = true;

@@ -18,7 +18,7 @@ public class UI_InGameUIHomeTreeUpgrade : P_InGameUpgradeTapElement
         int nowHomeTreeLevel = dataManager.dbUser.nowHomeTreeLevel;
         J_HomeTreeInfo tmpHomeTreeInfo = dataManager.homeTreeInfo;
 
-        if (nowHomeTreeLevel <= tmpHomeTreeInfo.homeTreeLevelUpRequireCoin.Length)
+        if (nowHomeTreeLevel < tmpHomeTreeInfo.homeTreeLevelUpRequireCoin.Length)
         {
             if (nowCoin < tmpHomeTreeInfo.homeTreeLevelUpRequireCoin[nowHomeTreeLevel - 1])
             {
@@ -51,7 +51,7 @@ public class UI_InGameUIHomeTreeUpgrade : P_InGameUpgradeTapElement
         int nowHomeTreeLevel = dataManager.dbUser.nowHomeTreeLevel;
         J_HomeTreeInfo tmpHomeTreeInfo = dataManager.homeTreeInfo;
 
-        if (nowHomeTreeLevel <= tmpHomeTreeInfo.homeTreeLevelUpRequireCoin.Length)
+        if (nowHomeTreeLevel < tmpHomeTreeInfo.homeTreeLevelUpRequireCoin.Length)
         {
             UpdateInfoText(LocalizationManager.instance.GetLocalizedValue("레벨") + " " + nowHomeTreeLevel, LocalizationManager.instance.GetLocalizedValue("홈트리설명"),
                 LocalizationManager.instance.GetLocalizedValue("레벨") + " " + (nowHomeTreeLevel + 1), tmpHomeTreeInfo.homeTreeLevelUpRequireCoin[nowHomeTreeLevel - 1].ToString());
