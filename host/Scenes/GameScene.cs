@@ -9,10 +9,11 @@ namespace GameHost
 {
     public static partial class GameScene
     {
-        public class Refs
+        /// <summary>The cross references between the two halves. Each field says which half sets it.</summary>
+        public partial class Refs
         {
-            // world half
-            public Camera camera;
+            // set by the world half (BuildWorld), read by the UI half (LinkUi)
+            public Camera camera;                               // tagged MainCamera, O_MainCamera on it
             public O_MainCamera mainCamera;
             public LeanCameraMove leanCameraMove;
             public LeanCameraZoom leanCameraZoom;
@@ -22,18 +23,22 @@ namespace GameHost
             public O_GoldFruitManager goldFruitManager;
             public O_SkillManager skillManager;
             public O_EggFishCreater eggFishCreater;
-            public Transform cameraTopLeft, cameraBottomRight;
-            public SpriteRenderer firstTutorialSprite;
+            public Transform cameraTopLeft, cameraBottomRight;  // the camera's view corners (O_GameFlow's)
+            public SpriteRenderer firstTutorialSprite;          // UI_InGameUIManager.firstTutorialSprite
+            public Transform tutorialDragPos0;                  // where the tutorial drags the first object to
+            public Transform lockIconAim;                       // what the river lock icon points at
 
-            // UI half
+            // set by the UI half (BuildUi), read by the world half (LinkWorld)
             public UI_InGameUIManager uiManager;
-            public UI_InGameTouchPanel touchPanel;
-            public Image touchPanelImage;
+            public UI_InGameTouchPanel touchPanel;              // LeanFingerTap (2 taps) -> DoubleTap, zoom start -> CameraZoomStart
+            public Image touchPanelImage;                       // O_MainCamera.touchPanel
             public UI_InGameUILiveCount animalCountUi, fishCountUi;
             public UI_InGameCreateButton createButton;
-            public Canvas songCanvas;
-            public GameObject songObject;
+            public Canvas songCanvas;                           // O_SkillManager.songCancas
+            public GameObject songObject;                       // O_SkillManager.songObject (holds O_Song)
+            public O_Song song;                                 // its skillManager is set by the UI half
             public Canvas sunshineCanvas;
+            public EZObjectPools.EZObjectPool interactionTextPool; // under the UI canvas; O_PoolManager.interactionTextPool
         }
 
         public static Refs Last { get; private set; }
