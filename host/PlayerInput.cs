@@ -1,6 +1,10 @@
 // Part of the start: the player's hand. A click presses the UI object at a path as Unity's EventSystem
 // would (pointer down, up, click to its handlers, then the Button's onClick); refused when the object is
-// inactive, hidden by a switched-off Canvas, or its Button cannot be pressed.
+// inactive, hidden by a switched-off Canvas, or its Button cannot be pressed. A touch or drag is a finger
+// on the world: the mouse and Lean Touch see it, and the full-screen touch panel gets the pointer events
+// unless an open popup covers the field or the game has switched the panel's raycast off.
+using System.Reflection;
+using Lean.Touch;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -9,6 +13,8 @@ namespace GameHost
 {
     public class PlayerInput
     {
+        const float DragSeconds = 0.5f;
+
         public string Click(string path)
         {
             GameObject go = EngineHost.Find(path);
@@ -37,7 +43,82 @@ namespace GameHost
             return false;
         }
 
-        public string Touch(Vector2 world) { return "touch is not wired yet"; }
-        public string Drag(Vector2 from, Vector2 to, Session session) { return "drag is not wired yet"; }
+        /// <summary>A tap on the world point: down one frame, up the next.</summary>
+        public string Touch(Vector2 world, Session session)
+        {
+            string covered = Covered();
+            if (covered != null) return covered;
+            Vector2 screen = ToScreen(world);
+            Press(screen);
+            session.Frame();
+            Lift(screen);
+            session.Frame();
+            return null;
+        }
+
+        /// <summary>A finger put down on one world point, moved to another over half a second, and lifted.</summary>
+        public string Drag(Vector2 from, Vector2 to, Session session)
+        {
+            string covered = Covered();
+            if (covered != null) return covered;
+            Vector2 start = ToScreen(from);
+            Vector2 end = ToScreen(to);
+            UI_InGameTouchPanel panel = Press(start);
+            session.Frame();
+            int steps = Mathf.Max(2, (int)(DragSeconds * Session.FrameRate));
+            Vector2 last = start;
+            for (int i = 1; i <= steps; i++)
+            {
+                Vector2 p = Vector2.Lerp(start, end, (float)i / steps);
+                Input.SetMouse(p, true);
+                LeanTouch.SetFinger(0, p, true);
+                if (panel != null && Reachable(panel)) panel.OnDrag(new PointerEventData { position = p, delta = p - last, pressPosition = start });
+                last = p;
+                session.Frame();
+            }
+            Lift(end);
+            session.Frame();
+            return null;
+        }
+
+        UI_InGameTouchPanel Press(Vector2 screen)
+        {
+            Input.SetMouse(screen, true);
+            LeanTouch.SetFinger(0, screen, true);
+            UI_InGameTouchPanel panel = GameScene.Last?.touchPanel;
+            if (panel == null || !Reachable(panel)) return null;
+            panel.OnPointerDown(new PointerEventData { position = screen, pressPosition = screen });
+            return panel;
+        }
+
+        static void Lift(Vector2 screen)
+        {
+            Input.SetMouse(screen, false);
+            LeanTouch.SetFinger(0, screen, false);
+        }
+
+        static bool Reachable(UI_InGameTouchPanel panel)
+        {
+            Image image = panel.GetComponent<Image>();
+            return panel.gameObject.activeInHierarchy && !Hidden(panel.transform) && (image == null || (image.enabled && image.raycastTarget));
+        }
+
+        static Vector2 ToScreen(Vector2 world)
+        {
+            Camera cam = Camera.main;
+            return cam == null ? world : (Vector2)cam.WorldToScreenPoint(world);
+        }
+
+        /// <summary>An open popup of the game's UI lies over the field and takes the touch.</summary>
+        static string Covered()
+        {
+            UI_InGameUIManager ui = GameScene.Last?.uiManager;
+            if (ui == null) return EngineHost.ActiveSceneIndex == 2 ? null : "the field is not on screen";
+            foreach (FieldInfo f in typeof(UI_InGameUIManager).GetFields())
+                if (f.FieldType == typeof(GameObject) && f.Name.EndsWith("Panel") && f.Name != "tutorialPanel"
+                    && f.GetValue(ui) is GameObject panel && panel != null && panel.activeInHierarchy && !Hidden(panel.transform))
+                    return "a popup covers the field: " + EngineHost.PathOf(panel.transform);
+            return null;
+        }
     }
 }

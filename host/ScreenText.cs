@@ -23,7 +23,45 @@ namespace GameHost
                 roots = new[] { at };
             }
             foreach (GameObject root in roots) Walk(root.transform, sb);
+            if (path == null) Field(sb);
             return sb.ToString().TrimEnd();
+        }
+
+        /// <summary>What stands on the island: creatures, eggs, objects and nests, with their positions.</summary>
+        static void Field(StringBuilder sb)
+        {
+            var lines = new System.Collections.Generic.List<string>();
+            foreach (GameObject root in EngineHost.Roots.ToArray())
+            {
+                foreach (P_Live live in root.GetComponentsInChildren<P_Live>())
+                    lines.Add(live.liveType.ToString().ToLower() + " " + live.liveIndex + " at " + At(live.transform));
+                foreach (P_Object obj in root.GetComponentsInChildren<P_Object>())
+                {
+                    string what = obj is O_Nest nest ? "nest (object " + obj.objectIndex + ")" + Egg(nest) : "object " + obj.objectIndex;
+                    if (obj.direction != 0) what += " turned " + obj.direction;
+                    if (obj.overlapObject > 0) what += " overlapping another";
+                    if (!obj.isOnProperLayer) what += " off its ground";
+                    lines.Add(what + " at " + At(obj.transform));
+                }
+                foreach (O_GoldFruitManager gold in root.GetComponentsInChildren<O_GoldFruitManager>())
+                    if (gold.goldFruit != null && gold.goldFruit.activeInHierarchy) lines.Add("gold apple at " + At(gold.goldFruit.transform));
+            }
+            if (lines.Count == 0) return;
+            sb.AppendLine("field:");
+            foreach (string line in lines) sb.AppendLine("  " + line);
+        }
+
+        static string Egg(O_Nest nest)
+        {
+            if (nest.activeEggIndex < 0) return ", empty";
+            double left = (nest.hatchEggTime - UnbiasedTime.Instance.Now()).TotalSeconds;
+            return ", egg " + nest.activeEggIndex + (left > 0 ? " hatches in " + (int)System.Math.Ceiling(left) + " s" : " ready to hatch");
+        }
+
+        static string At(Transform t)
+        {
+            Vector3 p = t.position;
+            return "(" + p.x.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + ", " + p.y.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + ")";
         }
 
         static void Walk(Transform t, StringBuilder sb)

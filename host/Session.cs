@@ -16,8 +16,12 @@ namespace GameHost
         public bool Ended { get; private set; }
         readonly PlayerInput input = new PlayerInput();
 
+        static Session current;
+
         public Session(string dataDir)
         {
+            current?.Quit();
+            current = this;
             DataDir = Path.GetFullPath(dataDir);
             EngineHost.Reset();
             Application.persistentDataPath = DataDir;
@@ -43,19 +47,19 @@ namespace GameHost
         }
 
         public string Click(string path) { return Act(() => input.Click(path)); }
-        public string Touch(float x, float y) { return Act(() => input.Touch(new Vector2(x, y))); }
-        public string Drag(float x1, float y1, float x2, float y2) { return Act(() => input.Drag(new Vector2(x1, y1), new Vector2(x2, y2), this)); }
+        public string Touch(float x, float y) { return Act(() => input.Touch(new Vector2(x, y), this), false); }
+        public string Drag(float x1, float y1, float x2, float y2) { return Act(() => input.Drag(new Vector2(x1, y1), new Vector2(x2, y2), this), false); }
         public string Back()
         {
             return Act(() => { Input.PressKey(KeyCode.Escape); return null; });
         }
 
-        string Act(Func<string> action)
+        string Act(Func<string> action, bool thenFrame = true)
         {
             if (Ended) return "the game has ended";
             if (Paused) return "the game is paused";
             string refused = action();
-            if (refused == null) Frame();
+            if (refused == null && thenFrame) Frame();
             return refused;
         }
 
