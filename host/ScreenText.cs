@@ -72,6 +72,8 @@ namespace GameHost
             Text text = t.GetComponent<Text>();
             if (text != null && text.enabled && text.text.Length > 0)
                 sb.AppendLine("  text   " + EngineHost.PathOf(t) + ": \"" + text.text.Replace("\n", "\\n") + "\"");
+            if (t.GetComponent<O_FingerDrag>() != null)
+                sb.AppendLine("  finger " + EngineHost.PathOf(t) + " (a drag hint, now at " + At(t) + ")");
             Button button = t.GetComponent<Button>();
             if (button != null && button.enabled)
                 sb.AppendLine("  button " + EngineHost.PathOf(t) + (button.interactable ? "" : " (cannot be pressed)"));

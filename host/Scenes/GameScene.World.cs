@@ -3,7 +3,8 @@
 // pools and their prefabs, the gold fruit, the river's egg spawner, the quiz and skill managers and the
 // game flow.
 //
-// The world (world units; the camera looks down from z = -10):
+// The world (world units; the camera looks down from z = -5, so that creatures the game spawns 5 units
+// in front of it stand at z = 0 like the objects, and their distances to objects are flat):
 //   land (layer Ground)   x -46..46, y -56..82   the island; the home tree stands at (0, 0)
 //   river (layer River)   x -46..46, y -82..-56  along the island's south edge; fish eggs appear in
 //                                                x -36..36, y -76..-62
@@ -113,7 +114,7 @@ namespace GameHost
 
             GameObject go = Obj("Main Camera", null);
             go.tag = "MainCamera";
-            go.transform.position = new Vector3(0, 0, -10);
+            go.transform.position = new Vector3(0, 0, -5);
             Camera cam = go.AddComponent<Camera>();
             cam.orthographic = true;
             cam.orthographicSize = size;
@@ -198,6 +199,12 @@ namespace GameHost
                 stage.SetActive(i == 0);
             }
             tree.homeTreeImageSet = set;
+            // the trunk holds its ground: an object placed on it overlaps, as on another object
+            GameObject trunk = Obj("Trunk", tree.transform);
+            trunk.layer = LayerMask.NameToLayer("SetRangeCollider");
+            BoxCollider2D trunkCollider = trunk.AddComponent<BoxCollider2D>();
+            trunkCollider.size = new Vector2(3f, 3f);
+            trunkCollider.isTrigger = true;
             refs.homeTree = tree;
         }
 

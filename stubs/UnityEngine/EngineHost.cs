@@ -348,19 +348,29 @@ namespace UnityEngine
         }
 
         // ---- lookup for the host ----
-        /// <summary>The object at a path of names from a root, e.g. "Canvas/Panel/Button".</summary>
+        /// <summary>The object at a path of names from a root, e.g. "UI/Panel/Button"; among children of the
+        /// same name, "Row(Clone)[2]" is the third.</summary>
         public static GameObject Find(string path)
         {
-            string[] parts = path.Split('/');
-            foreach (GameObject root in roots.ToArray())
+            IEnumerable<Transform> level = roots.Select(r => r.transform);
+            Transform found = null;
+            foreach (string part in path.Split('/'))
             {
-                if (root.name != parts[0]) continue;
-                if (parts.Length == 1) return root;
-                Transform t = root.transform.Find(string.Join("/", parts.Skip(1)));
-                if (t != null) return t.gameObject;
+                string name = part;
+                int nth = 0, open = part.LastIndexOf('[');
+                if (open > 0 && part.EndsWith("]") && int.TryParse(part.Substring(open + 1, part.Length - open - 2), out nth)) name = part.Substring(0, open);
+                found = level.Where(t => t.name == name).Skip(nth).FirstOrDefault();
+                if (found == null) return null;
+                level = found.children;
             }
-            return null;
+            return found?.gameObject;
         }
-        public static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
+        public static string PathOf(Transform t)
+        {
+            IEnumerable<Transform> siblings = t.parent == null ? roots.Select(r => r.transform) : t.parent.children;
+            var same = siblings.Where(s => s.name == t.name).ToList();
+            string part = same.Count > 1 ? t.name + "[" + same.IndexOf(t) + "]" : t.name;
+            return t.parent == null ? part : PathOf(t.parent) + "/" + part;
+        }
     }
 }

@@ -166,7 +166,7 @@ public class UI_InGameCreateButton : MonoBehaviour
 
     void OnSetAutoSpeed()
     {
-        autoGaugeFillSecondsDivide = 1 / VarList.GetAutoCreate();
+        autoGaugeFillSecondsDivide = 1f / VarList.GetAutoCreate();
     }
 
     void OnSetGaugeSpeed()
@@ -243,7 +243,7 @@ public class UI_InGameCreateButton : MonoBehaviour
 
         liveIndex = 0;
 
-        autoGaugeFillSecondsDivide = 1 / VarList.GetAutoCreate();
+        autoGaugeFillSecondsDivide = 1f / VarList.GetAutoCreate();
         OnSetGaugeSpeed();
         UpdateCreateButtonText();
         autoGaugeFront.fillAmount = 0;
