@@ -581,6 +581,7 @@ public class UI_InGameUIManager : MonoBehaviour, IEventListener
         }
         else
         {
+            timeSaleIcon.SetActive(false);
             timeSaleCor = null;
             yield break;
         }
@@ -1934,6 +1935,7 @@ public class UI_InGameUIManager : MonoBehaviour, IEventListener
         else
         {
             ActivePopUpControl(false, gameExitPanel, gameExitPopUp, true);
+            isExitPopUp = false;
         }
     }
 

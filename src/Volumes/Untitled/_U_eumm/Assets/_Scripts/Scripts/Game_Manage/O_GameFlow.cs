@@ -176,7 +176,7 @@ public class O_GameFlow : MonoBehaviour {
         }
         else if (param == 1) {
             dataManager.OnUpdateNowPackageState(4);
-            dataManager.OnUpdatePackage0FinishTime(UnbiasedTime.Instance.Now());
+            dataManager.OnUpdatePackage1FinishTime(UnbiasedTime.Instance.Now());
             uiManager.CheckTimeSale();
         }
     }
