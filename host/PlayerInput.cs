@@ -1,7 +1,7 @@
 // Part of the start: the player's hand. A click presses the UI object at a path as Unity's EventSystem
 // would (pointer down, up, click to its handlers, then the Button's onClick); refused when the object is
 // inactive, hidden by a switched-off Canvas, or its Button cannot be pressed. A touch or drag is a finger
-// on the world: the mouse and Lean Touch see it, and the full-screen touch panel gets the pointer events
+// on the world (a pinch two fingers): the mouse and Lean Touch see it, and the full-screen touch panel gets the pointer events
 // unless an open popup covers the field or the game has switched the panel's raycast off.
 using System.Reflection;
 using Lean.Touch;
@@ -77,6 +77,39 @@ namespace GameHost
                 session.Frame();
             }
             Lift(end);
+            session.Frame();
+            return null;
+        }
+
+        /// <summary>Two fingers on the world, either side of a point (left and right of it, <paramref name="from"/>
+        /// world units apart), moved over half a second until they are <paramref name="to"/> apart, and lifted:
+        /// spreading them zooms in, pinching them together zooms out. Each finger presses the touch panel.</summary>
+        public string Pinch(Vector2 centre, float from, float to, Session session)
+        {
+            string covered = Covered();
+            if (covered != null) return covered;
+            Vector2 c = ToScreen(centre);
+            float scale = Mathf.Abs(ToScreen(centre + Vector2.right).x - c.x);
+            Vector2 half0 = new Vector2(from * scale * 0.5f, 0f), half1 = new Vector2(to * scale * 0.5f, 0f);
+            UI_InGameTouchPanel panel = Press(c - half0);
+            LeanTouch.SetFinger(1, c + half0, true);
+            if (panel != null && Reachable(panel)) panel.OnPointerDown(new PointerEventData { position = c + half0, pressPosition = c + half0 });
+            session.Frame();
+            int steps = Mathf.Max(2, (int)(DragSeconds * Session.FrameRate));
+            Vector2 a = c - half0, b = c + half0;
+            for (int i = 1; i <= steps; i++)
+            {
+                Vector2 half = Vector2.Lerp(half0, half1, (float)i / steps);
+                Vector2 last = a;
+                a = c - half; b = c + half;
+                Input.SetMouse(a, true);
+                LeanTouch.SetFinger(0, a, true);
+                LeanTouch.SetFinger(1, b, true);
+                if (panel != null && Reachable(panel)) panel.OnDrag(new PointerEventData { position = a, delta = a - last, pressPosition = c - half0 });
+                session.Frame();
+            }
+            Lift(a);
+            LeanTouch.SetFinger(1, b, false);
             session.Frame();
             return null;
         }

@@ -23,9 +23,22 @@ namespace GameHost
                 roots = new[] { at };
             }
             foreach (GameObject root in roots) Walk(root.transform, sb);
+            if (path == null) View(sb);
             if (path == null) Field(sb);
             return sb.ToString().TrimEnd();
         }
+
+        /// <summary>The part of the world on screen: the main camera's centre, size and view rectangle.</summary>
+        static void View(StringBuilder sb)
+        {
+            Camera cam = Camera.main;
+            if (cam == null) return;
+            Vector3 p = cam.transform.position;
+            float h = cam.orthographicSize, w = h * cam.aspect;
+            sb.AppendLine("view: camera at " + At(cam.transform) + ", size " + N(h) + ", sees x " + N(p.x - w) + ".." + N(p.x + w) + ", y " + N(p.y - h) + ".." + N(p.y + h));
+        }
+
+        static string N(float v) { return v.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture); }
 
         /// <summary>What stands on the island: creatures, eggs, objects and nests, with their positions.</summary>
         static void Field(StringBuilder sb)

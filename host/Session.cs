@@ -49,6 +49,7 @@ namespace GameHost
         public string Click(string path) { return Act(() => input.Click(path)); }
         public string Touch(float x, float y) { return Act(() => input.Touch(new Vector2(x, y), this), false); }
         public string Drag(float x1, float y1, float x2, float y2) { return Act(() => input.Drag(new Vector2(x1, y1), new Vector2(x2, y2), this), false); }
+        public string Pinch(float x, float y, float from, float to) { return Act(() => input.Pinch(new Vector2(x, y), from, to, this), false); }
         public string Back()
         {
             return Act(() => { Input.PressKey(KeyCode.Escape); return null; });
@@ -100,11 +101,12 @@ namespace GameHost
                     case "click": return Click(string.Join(" ", w.Skip(1))) ?? "";
                     case "touch": return Touch(Num(w, 1), Num(w, 2)) ?? "";
                     case "drag": return Drag(Num(w, 1), Num(w, 2), Num(w, 3), Num(w, 4)) ?? "";
+                    case "pinch": return Pinch(Num(w, 1), Num(w, 2), Num(w, 3), Num(w, 4)) ?? "";
                     case "back": return Back() ?? "";
                     case "pause": Pause(); return "";
                     case "resume": Resume(); return "";
                     case "quit": Quit(); return "";
-                    default: return "unknown command: " + w[0] + " (wait S, show [PATH], click PATH, touch X Y, drag X1 Y1 X2 Y2, back, pause, resume, quit)";
+                    default: return "unknown command: " + w[0] + " (wait S, show [PATH], click PATH, touch X Y, drag X1 Y1 X2 Y2, pinch X Y D1 D2, back, pause, resume, quit)";
                 }
             }
             catch (FormatException) { return "bad number in: " + line; }

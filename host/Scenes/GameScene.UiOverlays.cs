@@ -87,6 +87,7 @@ namespace GameHost
             Image loading = UiImage("Loading", u.root, 0, 0, 1242, 2208);
             loading.sprite = null;
             loading.color = new Color(0f, 0f, 0f, 0.5f);
+            UiText("Spinner", loading.transform, "...", 0, 0);      // the spinner's art as text, for `show`
             loading.gameObject.SetActive(false);
             m.loadingPanel = loading.gameObject;
 

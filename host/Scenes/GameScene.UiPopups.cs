@@ -234,9 +234,13 @@ namespace GameHost
             Button bgm = UiButton("Music", setting.transform, -200, 400, m, "SetBgm");
             m.bgmOnObject = UiImage("On", bgm.transform, 0, 0, 100, 100).gameObject;
             m.bgmOffObject = UiImage("Off", bgm.transform, 0, 0, 100, 100).gameObject;
+            UiText("Icon", m.bgmOnObject.transform, "on", 0, 0);    // the icons' art as text, for `show`
+            UiText("Icon", m.bgmOffObject.transform, "off", 0, 0);
             Button sfx = UiButton("Sound", setting.transform, 200, 400, m, "SetSfx");
             m.sfxOnObject = UiImage("On", sfx.transform, 0, 0, 100, 100).gameObject;
             m.sfxOffObject = UiImage("Off", sfx.transform, 0, 0, 100, 100).gameObject;
+            UiText("Icon", m.sfxOnObject.transform, "on", 0, 0);
+            UiText("Icon", m.sfxOffObject.transform, "off", 0, 0);
             m.languageKorean = UiButton("Korean", setting.transform, -200, 250, m, "ChangeLanguage", (int)LanguageType.KOREAN);
             UiText("Label", m.languageKorean.transform, "한국어", 0, 0);
             m.languageEnglish = UiButton("English", setting.transform, 200, 250, m, "ChangeLanguage", (int)LanguageType.ENGLISH);
