@@ -211,7 +211,7 @@ public class UI_InGameBuyTapElement : MonoBehaviour
         }
         else
         {
-            M_EventManager.Instance.PostNotification(NorvelixLibrary.EnumList.EVENT_TYPE.GAIN_GEM_UI, this, -dataManager.objectInfo[objectIndex].buyPrice);
+            M_EventManager.Instance.PostNotification(NorvelixLibrary.EnumList.EVENT_TYPE.GAIN_GEM_UI, this, -VarList.GetBuyRequireGem(objectIndex));
         }
 
         M_DataManager.Instance.OnUpdateNowObjectCount(objectIndex);
