@@ -53,6 +53,7 @@ public class UI_InGameUINestElement : MonoBehaviour
 
 			if(haveCount >= mixRecipe.resourceRequireCount[i])
 			{
+				nestElementPartsBackImage[i].color = Color.white;
 				nestElementPartsImage[i].color = Color.white;
             	nestElementCountText [i].color = Color.white;
 				isActive = isActive && true;
