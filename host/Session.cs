@@ -24,6 +24,9 @@ namespace GameHost
             current = this;
             DataDir = Path.GetFullPath(dataDir);
             EngineHost.Reset();
+            // a fresh process: the game's one static registry filled by OnEnable starts empty (the last run's
+            // objects were dropped without OnDisable)
+            O_GameFlow.SetRangeColliderList.Clear();
             Application.persistentDataPath = DataDir;
             Scenes.Register();
             EngineHost.LoadScene(0);
