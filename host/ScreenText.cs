@@ -34,20 +34,26 @@ namespace GameHost
             foreach (GameObject root in EngineHost.Roots.ToArray())
             {
                 foreach (P_Live live in root.GetComponentsInChildren<P_Live>())
-                    lines.Add(live.liveType.ToString().ToLower() + " " + live.liveIndex + " at " + At(live.transform));
+                    lines.Add(live.liveType.ToString().ToLower() + " " + live.liveIndex + Look(live.spriteRenderer) + " at " + At(live.transform));
                 foreach (P_Object obj in root.GetComponentsInChildren<P_Object>())
                 {
                     string what = obj is O_Nest nest ? "nest (object " + obj.objectIndex + ")" + Egg(nest) : "object " + obj.objectIndex;
                     if (obj.direction != 0) what += " turned " + obj.direction;
                     if (obj.overlapObject > 0) what += " overlapping another";
                     if (!obj.isOnProperLayer) what += " off its ground";
+                    if (obj.spriteRenderer.Length > 0) what += Look(obj.spriteRenderer[0]);
                     lines.Add(what + " at " + At(obj.transform));
                 }
+                foreach (O_MainTree tree in root.GetComponentsInChildren<O_MainTree>())
+                    foreach (SpriteRenderer r in tree.homeTreeImageSet.GetComponentsInChildren<SpriteRenderer>().Take(1))
+                        lines.Add("home tree" + Look(r) + " at " + At(tree.transform));
                 foreach (O_GoldFruitManager gold in root.GetComponentsInChildren<O_GoldFruitManager>())
                     if (gold.goldFruit != null && gold.goldFruit.activeInHierarchy) lines.Add("gold apple at " + At(gold.goldFruit.transform));
             }
             if (lines.Count == 0) return;
             sb.AppendLine("field:");
+            Camera cam = Camera.main;
+            if (cam != null) sb.AppendLine("  camera at " + At(cam.transform) + ", size " + cam.orthographicSize.ToString("0.#", System.Globalization.CultureInfo.InvariantCulture));
             foreach (string line in lines) sb.AppendLine("  " + line);
         }
 
@@ -56,6 +62,13 @@ namespace GameHost
             if (nest.activeEggIndex < 0) return ", empty";
             double left = (nest.hatchEggTime - UnbiasedTime.Instance.Now()).TotalSeconds;
             return ", egg " + nest.activeEggIndex + (left > 0 ? " hatches in " + (int)System.Math.Ceiling(left) + " s" : " ready to hatch");
+        }
+
+        /// <summary>How a picture looks: tinted red (an invalid placement) or faded (edit mode, objects off).</summary>
+        static string Look(SpriteRenderer r)
+        {
+            if (r == null) return "";
+            return (r.color.r - r.color.g > 0.4f ? " red" : "") + (r.color.a < 0.5f ? " faded" : "");
         }
 
         static string At(Transform t)
