@@ -65,8 +65,6 @@ namespace GameHost
             }
             if (lines.Count == 0) return;
             sb.AppendLine("field:");
-            Camera cam = Camera.main;
-            if (cam != null) sb.AppendLine("  camera at " + At(cam.transform) + ", size " + cam.orthographicSize.ToString("0.#", System.Globalization.CultureInfo.InvariantCulture));
             foreach (string line in lines) sb.AppendLine("  " + line);
         }
 
