@@ -1,5 +1,6 @@
 // Part of the start: the screen as text, for a player without a display. It lists the active texts with
-// their strings and the active buttons with whether they can be pressed.
+// their strings, the active buttons with whether they can be pressed, the overlays shown over the game
+// (sub-canvases such as the sunshine of skill 0), the gauges not full, and the rain drops falling.
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -43,6 +44,8 @@ namespace GameHost
                     if (!obj.isOnProperLayer) what += " off its ground";
                     lines.Add(what + " at " + At(obj.transform));
                 }
+                int rain = root.GetComponentsInChildren<O_Rain>().Length;
+                if (rain > 0) lines.Add("rain: " + rain + " drops falling");
                 foreach (O_GoldFruitManager gold in root.GetComponentsInChildren<O_GoldFruitManager>())
                     if (gold.goldFruit != null && gold.goldFruit.activeInHierarchy) lines.Add("gold apple at " + At(gold.goldFruit.transform));
             }
@@ -69,6 +72,10 @@ namespace GameHost
             if (!t.gameObject.activeSelf) return;
             Canvas canvas = t.GetComponent<Canvas>();
             if (canvas != null && !canvas.enabled) return;
+            if (canvas != null && t.parent != null) sb.AppendLine("  overlay " + EngineHost.PathOf(t));
+            Image gauge = t.GetComponent<Image>();
+            if (gauge != null && gauge.enabled && gauge.fillAmount < 1f)
+                sb.AppendLine("  gauge  " + EngineHost.PathOf(t) + ": " + (int)System.Math.Ceiling(System.Math.Max(0f, gauge.fillAmount) * 100f) + "%");
             Text text = t.GetComponent<Text>();
             if (text != null && text.enabled && text.text.Length > 0)
                 sb.AppendLine("  text   " + EngineHost.PathOf(t) + ": \"" + text.text.Replace("\n", "\\n") + "\"");
