@@ -226,6 +226,7 @@ public class O_SkillManager : MonoBehaviour
         }
         else
         {
+            M_EventManager.Instance.PostNotification(EnumList.EVENT_TYPE.GAIN_GEM_UI, this, -VarList.skill2RequireGem);
             M_SoundManager.Instance.birth.Play();
             M_SoundManager.Instance.birthSong.Play();
             songCancas.enabled = true;

@@ -553,7 +553,6 @@ public class UI_InGameUISkillIconManager : MonoBehaviour
                 break;
 
             case (int)Skill_Type.SKILL2:
-                M_EventManager.Instance.PostNotification(EnumList.EVENT_TYPE.GAIN_GEM_UI, this, -VarList.skill2RequireGem);
                 M_EventManager.Instance.PostNotification(EnumList.EVENT_TYPE.USE_SKILL_2, this, null);
                 break;
             case (int)Skill_Type.SKILL3:
