@@ -412,7 +412,7 @@ public class O_SkillManager : MonoBehaviour
         isNowApplySkill3CoolTime = true;
         M_EventManager.Instance.PostNotification(EnumList.EVENT_TYPE.UPDATE_SKILL_ICON_GAUGE, this,
             (int)PrismType.RECHARGE);
-        yield return new WaitForSeconds(VarList.skillRechargeCooltime);
+        yield return new WaitForSeconds((float)(dataManager.dbUser.skillCooltimeFinishTime[(int)PrismType.RECHARGE] - UnbiasedTime.Instance.Now()).TotalSeconds);
         isNowApplySkill3CoolTime = false;
         M_EventManager.Instance.PostNotification(EnumList.EVENT_TYPE.UPDATE_SKILL_ICON_GAUGE, this,
             (int)PrismType.RECHARGE);
