@@ -31,6 +31,7 @@ public class O_GoldFruitManager : MonoBehaviour
     void OnInactiveGoldApple() {
         StopAllCoroutines();
         goldFruit.SetActive(false);
+        StartGoldFruitCor();
     }
 
     public void StartGoldFruitCor() {
