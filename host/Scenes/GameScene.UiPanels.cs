@@ -37,7 +37,7 @@ namespace GameHost
             upgradePages[2].gameObject.AddComponent<UI_SpecialEmptyActiveControl>().emptyObject = empty;
             empty.SetActive(false);
 
-            // 1: the home tree: level up, auto-create speed, party time
+            // 1: the home tree: level up, auto-create speed, party time, the stat rows
             Transform tree = SceneKit.Ui("Tree", holder.transform, 0, PanelHiddenY).transform;
             UI_InGameUIHomeTreeUpgrade treeRow = SceneKit.Ui<UI_InGameUIHomeTreeUpgrade>("HomeTree", tree, 0, -300);
             SceneKit.Fill(treeRow);
@@ -49,6 +49,12 @@ namespace GameHost
             UI_InGamePartyTimeElement party = SceneKit.Ui<UI_InGamePartyTimeElement>("PartyTime", tree, 0, -700);
             party.elementListButton = UiButton("Start", party.transform, 300, 0, party, "ClickStart");
             party.elementListImage = UiImage("Cooldown", party.elementListButton.transform, 0, 0, 140, 140);
+            // the tree's stat rows, each capped by the tree level
+            TreeRow<UI_InGameUIHomeTreeMaxAnimalCount>("MaxAnimalCount", tree, -900);
+            TreeRow<UI_InGameUIHomeTreeMaxFishCount>("MaxFishCount", tree, -1100);
+            TreeRow<UI_InGameUIHomeTreeMaxCreateCount>("MaxCreateCount", tree, -1300);
+            TreeRow<UI_InGameUIHomeTreeGaugeSpeed>("GaugeSpeed", tree, -1500);
+            TreeRow<UI_InGameUIHomeTreeFishCreateSpeed>("FishCreateSpeed", tree, -1700);
 
             // 2: the shop, one page per ObjectType and the eggs
             Transform shop = SceneKit.Ui("Shop", holder.transform, 0, PanelHiddenY).transform;
@@ -119,6 +125,11 @@ namespace GameHost
             T row = SceneKit.Ui<T>(name, parent, 0, y);
             SceneKit.Fill(row);
             SceneKit.OnClick(row.elementListButton, row, "ClickUpgrade");
+        }
+
+        static void TreeRow<T>(string name, Transform parent, float y) where T : P_InGameUpgradeTapElement
+        {
+            SkillRow<T>(name, parent, y);
         }
 
         /// <summary>A row of page tabs (one page shown at a time) over the pages, which are returned. The

@@ -1,0 +1,19 @@
+// The tree tab's row for how many animals the create button holds ready (UI_InGameCreateButton).
+public class UI_InGameUIHomeTreeMaxCreateCount : UI_InGameUIHomeTreeStatUpgrade
+{
+    protected override int NowUpgradeLevel { get { return dataManager.dbUser.nowHomeTreeMaxCreateCountLevel; } }
+    protected override int[] RequireHomeTreeLevel { get { return dataManager.homeTreeInfo.maxCreateCountRequireHomeTreeLevel; } }
+    protected override int RequireCoin { get { return VarList.GetMaxCreateCountUpgradeRequireCoin(); } }
+    protected override string NowEffectText { get { return Localized("현재") + " " + VarList.GetMaxCreateCount(); } }
+    protected override string RiseEffectText { get { return "+" + dataManager.homeTreeInfo.maxCreateCountEffectRise; } }
+
+    protected override void SaveUpgradeLevel(int tmpLevel)
+    {
+        dataManager.OnUpdateNowHomeTreeMaxCreateCountLevel(tmpLevel);
+    }
+
+    protected override void TellListeners()
+    {
+        M_EventManager.Instance.PostNotification(NorvelixLibrary.EnumList.EVENT_TYPE.SET_MAX_CREATE_COUNT, this, VarList.GetMaxCreateCount());
+    }
+}
