@@ -163,8 +163,8 @@ public class O_PoolManager : MonoBehaviour
         O_GameFlow.Instance.AddObject(obj);
         M_EventManager.Instance.PostNotification(EnumList.EVENT_TYPE.ACTIVE_OBJECT, this, obj);
 
-        M_EventManager.Instance.PostNotification(EnumList.EVENT_TYPE.UPDATE_ACHIEVEMENT, this, new KeyValuePair<int, int>(37, 1));
-        M_EventManager.Instance.PostNotification(EnumList.EVENT_TYPE.UPDATE_DAY_ACHIEVEMENT, this, new KeyValuePair<int, int>(3, 1));
+        if (!param.isFirstLoad) M_EventManager.Instance.PostNotification(EnumList.EVENT_TYPE.UPDATE_ACHIEVEMENT, this, new KeyValuePair<int, int>(37, 1));
+        if (!param.isFirstLoad) M_EventManager.Instance.PostNotification(EnumList.EVENT_TYPE.UPDATE_DAY_ACHIEVEMENT, this, new KeyValuePair<int, int>(3, 1));
     }
 
     private void OnRotateObject(RotateObject param)
@@ -266,13 +266,13 @@ public class O_PoolManager : MonoBehaviour
                 nowPoolObject.GetComponent<O_FishEgg>().DoFisnish();
             }
         }
-        if (param.liveType == LiveType.ANIMAL)
+        if (param.liveType == LiveType.ANIMAL && param.isFirstCreate)
         {
             M_EventManager.Instance.PostNotification(EnumList.EVENT_TYPE.UPDATE_ACHIEVEMENT, this, new KeyValuePair<int, int>(param.liveIndex, 1));
             if (param.liveIndex == 0)
                 M_EventManager.Instance.PostNotification(EnumList.EVENT_TYPE.UPDATE_DAY_ACHIEVEMENT, this, new KeyValuePair<int, int>(0, 1));
         }
-        else if (param.liveType == LiveType.FISH)
+        else if (param.liveType == LiveType.FISH && param.isFirstCreate)
         {
             M_EventManager.Instance.PostNotification(EnumList.EVENT_TYPE.UPDATE_ACHIEVEMENT, this, new KeyValuePair<int, int>(param.liveIndex + dataManager.liveInfo[LiveType.ANIMAL].Length, 1));
         }
