@@ -38,6 +38,7 @@ public class UI_InGameAchievementPanelElementDay : UI_InGameAchievementPanelElem
                 tmpAimRate = 1;
             }
 
+            elementListGaugeFront.transform.parent.gameObject.SetActive(true);
             elementListGaugeFront.fillAmount = tmpAimRate;
             elementListTitleText.text = LocalizationManager.instance.GetLocalizedValue("일일업적이름" + achievementIndex);
             elementListGaugeText.text = tmpNowAchievementValue + "/" + tmpAimValue;
