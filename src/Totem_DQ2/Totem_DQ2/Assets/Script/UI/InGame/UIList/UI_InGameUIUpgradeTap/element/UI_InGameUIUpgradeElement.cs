@@ -50,7 +50,8 @@ public class UI_InGameUIUpgradeElement : P_InGameUpgradeTapElement
         M_SoundManager.Instance.click.Play();
 
 
-        M_EventManager.Instance.PostNotification(EnumList.EVENT_TYPE.GAIN_COIN_UI, this, -(float)VarList.GetUpgradeRequireCoin(liveType, liveIndex, dataManager.dbUser.nowLiveLevel[liveType][liveIndex]));
+        if (liveType == LiveType.SPECIAL) M_EventManager.Instance.PostNotification(EnumList.EVENT_TYPE.GAIN_GEM_UI, this, -VarList.GetUpgradeRequireGem(liveType, liveIndex, dataManager.dbUser.nowLiveLevel[liveType][liveIndex]));
+        else M_EventManager.Instance.PostNotification(EnumList.EVENT_TYPE.GAIN_COIN_UI, this, -(float)VarList.GetUpgradeRequireCoin(liveType, liveIndex, dataManager.dbUser.nowLiveLevel[liveType][liveIndex]));
 
         int tmpLevel = dataManager.dbUser.nowLiveLevel[liveType][liveIndex] + 1;
         M_DataManager.Instance.OnUpdateNowLiveLevel(liveType, liveIndex, tmpLevel);
@@ -59,6 +60,7 @@ public class UI_InGameUIUpgradeElement : P_InGameUpgradeTapElement
      
 
         UpdateInfo();
+        ButtonCoinActiveControl();
 
     }
 
