@@ -1,5 +1,5 @@
 // Part of the start: the screen as text, for a player without a display. It lists the active texts with
-// their strings and the active buttons with whether they can be pressed.
+// their strings, the active buttons with whether they can be pressed, and the visible "new" badges.
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -72,6 +72,9 @@ namespace GameHost
             Text text = t.GetComponent<Text>();
             if (text != null && text.enabled && text.text.Length > 0)
                 sb.AppendLine("  text   " + EngineHost.PathOf(t) + ": \"" + text.text.Replace("\n", "\\n") + "\"");
+            Image badge = t.name == "New" ? t.GetComponent<Image>() : null;
+            if (badge != null && badge.color.a > 0)
+                sb.AppendLine("  badge  " + EngineHost.PathOf(t));
             if (t.GetComponent<O_FingerDrag>() != null)
                 sb.AppendLine("  finger " + EngineHost.PathOf(t) + " (a drag hint, now at " + At(t) + ")");
             Button button = t.GetComponent<Button>();

@@ -126,6 +126,7 @@ namespace GameHost
 
             // book cell
             var cell = SceneKit.Ui<UI_InGameBookPanelElement>("Cell", u.prefabs);
+            cell.newImage = UiImage("New", cell.transform, 50, 50, 40, 40).gameObject;
             SceneKit.Fill(cell);
             SceneKit.OnClick(cell.bookElementButton, cell, "ClickShowBook");
             cell.newImage.SetActive(false);
@@ -145,9 +146,10 @@ namespace GameHost
         static GameObject AchievementRowPrefab<T>(string name, Transform parent, int stars) where T : UI_InGameAchievementPanelElement
         {
             T row = SceneKit.Ui<T>(name, parent);
-            // the gauge front sits in its back: the row hides the back (the front's parent) at the last level
+            // the gauge front and its count sit in its back: the row hides the back (the front's parent) at the last level
             Image gaugeBack = UiImage("Gauge", row.transform, 0, -40, 400, 30);
             row.elementListGaugeFront = UiImage("Front", gaugeBack.transform, 0, 0, 400, 30);
+            row.elementListGaugeText = UiText("elementListGaugeText", gaugeBack.transform);
             row.elementListStarList = new Image[stars];
             for (int i = 0; i < stars; i++) row.elementListStarList[i] = UiImage("Star" + i, row.transform, -200 + 40 * i, 40, 30, 30);
             SceneKit.Fill(row);
