@@ -1,6 +1,7 @@
 // Part of the start: the screen as text, for a player without a display. It lists the active texts with
-// their strings, the active buttons with whether they can be pressed, the overlays shown over the game
-// (sub-canvases such as the sunshine of skill 0), the gauges not full, and the rain drops falling.
+// their strings, the active buttons with whether they can be pressed, the visible "new" badges, the
+// overlays shown over the game (sub-canvases such as the sunshine of skill 0), the gauges not full, and
+// the rain drops falling.
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -103,6 +104,9 @@ namespace GameHost
             Text text = t.GetComponent<Text>();
             if (text != null && text.enabled && text.text.Length > 0)
                 sb.AppendLine("  text   " + EngineHost.PathOf(t) + ": \"" + text.text.Replace("\n", "\\n") + "\"");
+            Image badge = t.name == "New" ? t.GetComponent<Image>() : null;
+            if (badge != null && badge.color.a > 0)
+                sb.AppendLine("  badge  " + EngineHost.PathOf(t));
             if (t.GetComponent<O_FingerDrag>() != null)
                 sb.AppendLine("  finger " + EngineHost.PathOf(t) + " (a drag hint, now at " + At(t) + ")");
             Button button = t.GetComponent<Button>();
