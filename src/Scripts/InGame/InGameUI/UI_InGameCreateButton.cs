@@ -212,6 +212,7 @@ public class UI_InGameCreateButton : MonoBehaviour
                 result = maxCreateAnimalOnce;
             }
             nowCreateAnimalOnce = result;
+            M_DataManager.Instance.OnUpdateNowCreateAnimalOnce(nowCreateAnimalOnce);
         }
 
         UpdateCreateButtonText();
