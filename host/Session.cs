@@ -24,7 +24,11 @@ namespace GameHost
             current = this;
             DataDir = Path.GetFullPath(dataDir);
             EngineHost.Reset();
+            // A fresh process starts with the game's static registry of placement colliders empty; the reset
+            // forgets the old objects without their OnDisable, which is what would take them out of it.
+            O_GameFlow.SetRangeColliderList.Clear();
             Application.persistentDataPath = DataDir;
+            StartClock();
             Scenes.Register();
             EngineHost.LoadScene(0);
         }
@@ -82,7 +86,22 @@ namespace GameHost
             if (Ended) return;
             EngineHost.Broadcast("OnApplicationQuit");
             Ended = true;
+            Directory.CreateDirectory(DataDir);
+            File.WriteAllText(ClockFile, EngineHost.Now.ToBinary().ToString(CultureInfo.InvariantCulture));
         }
+
+        /// <summary>Real time never runs backwards: the simulated clock of the last run may have run ahead of
+        /// the wall clock (waits take less than their game time), so a start on that save goes on from where
+        /// the last run quit if that is later than now (times the game saved, such as the quit time, stay past).</summary>
+        void StartClock()
+        {
+            if (!File.Exists(ClockFile)) return;
+            if (!long.TryParse(File.ReadAllText(ClockFile), NumberStyles.Integer, CultureInfo.InvariantCulture, out long binary)) return;
+            DateTime last = DateTime.FromBinary(binary);
+            if (last > EngineHost.Now) EngineHost.SetClock(last);
+        }
+
+        string ClockFile { get { return Path.Combine(DataDir, "clock.txt"); } }
 
         public string Show(string path = null) { return ScreenText.Show(path); }
 
