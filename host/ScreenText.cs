@@ -34,7 +34,9 @@ namespace GameHost
             foreach (GameObject root in EngineHost.Roots.ToArray())
             {
                 foreach (P_Live live in root.GetComponentsInChildren<P_Live>())
-                    lines.Add(live.liveType.ToString().ToLower() + " " + live.liveIndex + " at " + At(live.transform));
+                    lines.Add(live.liveType.ToString().ToLower() + " " + live.liveIndex + " at " + At(live.transform) + Marks(live));
+                foreach (O_CoinObject drop in root.GetComponentsInChildren<O_CoinObject>())
+                    lines.Add((drop.isHeart ? "heart " : "gem ") + drop.coinText.text + " at " + At(drop.transform));
                 foreach (P_Object obj in root.GetComponentsInChildren<P_Object>())
                 {
                     string what = obj is O_Nest nest ? "nest (object " + obj.objectIndex + ")" + Egg(nest) : "object " + obj.objectIndex;
@@ -49,6 +51,18 @@ namespace GameHost
             if (lines.Count == 0) return;
             sb.AppendLine("field:");
             foreach (string line in lines) sb.AppendLine("  " + line);
+        }
+
+        /// <summary>What hangs over a creature: the follow icon (it walks to a liked object) and an emotion bubble.</summary>
+        static string Marks(P_Live live)
+        {
+            string marks = "";
+            if (live.followIcon != null && live.followIcon.gameObject.activeInHierarchy) marks += ", follow icon";
+            O_EmotionBubble bubble = live.emotionBubble != null ? live.emotionBubble.GetComponent<O_EmotionBubble>() : null;
+            if (bubble != null && bubble.gameObject.activeInHierarchy)
+                foreach (GameObject emotion in bubble.emotionList)
+                    if (emotion != null && emotion.activeSelf) marks += ", bubble " + emotion.name;
+            return marks;
         }
 
         static string Egg(O_Nest nest)
