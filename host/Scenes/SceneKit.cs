@@ -90,22 +90,6 @@ namespace GameHost
             return component;
         }
 
-        /// <summary>Children with a component each, for an array field of that size.</summary>
-        public static T[] Many<T>(string name, Transform parent, int count, bool ui = true) where T : Component
-        {
-            var list = new T[count];
-            for (int i = 0; i < count; i++)
-                list[i] = (ui ? Ui(name + i, parent) : Obj(name + i, parent)).AddComponent<T>();
-            return list;
-        }
-
-        public static GameObject[] ManyObj(string name, Transform parent, int count, bool ui = true)
-        {
-            var list = new GameObject[count];
-            for (int i = 0; i < count; i++) list[i] = ui ? Ui(name + i, parent) : Obj(name + i, parent);
-            return list;
-        }
-
         public static void OnClick(Button b, UnityEngine.Object target, string method, params object[] args)
         {
             b.onClick.AddPersistentListener(target, method, args);

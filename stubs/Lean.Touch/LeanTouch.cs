@@ -16,7 +16,6 @@ namespace Lean.Touch
         public Vector2 ScreenPosition;
         /// <summary>Where the finger was the frame before.</summary>
         public Vector2 LastScreenPosition;
-        public Vector2 ScreenDelta { get { return ScreenPosition - LastScreenPosition; } }
 
         internal Vector2 startScreenPosition;
         internal float startTime;

@@ -29,7 +29,6 @@ namespace UnityEngine.Events
         }
         public void AddListener(UnityAction call) { Runtime.Add(call); }
         public void RemoveListener(UnityAction call) { Runtime.Remove(call); }
-        public void RemoveAllListeners() { Runtime.Clear(); }
         List<UnityAction> Runtime { get { return runtimeCalls ?? (runtimeCalls = new List<UnityAction>()); } }
 
         public void Invoke()

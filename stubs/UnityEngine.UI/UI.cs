@@ -21,7 +21,6 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text = "";
-        public Font font;
     }
 
     public class Button : Behaviour

@@ -40,7 +40,6 @@ namespace UnityEngine
 
         // ---- host API ----
         public static void RegisterScene(string name, Action build) { scenes.Add((name, build)); }
-        public static int SceneCount { get { return scenes.Count; } }
         public static string SceneName(int index) { return scenes[index].name; }
         public static int SceneIndex(string name) { return scenes.FindIndex(s => s.name == name); }
         public static void SetClock(DateTime now) { wallStart = now; clockSeconds = 0; }

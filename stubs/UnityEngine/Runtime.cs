@@ -56,11 +56,9 @@ namespace UnityEngine
 
     public static class Input
     {
-        static readonly bool[] held = new bool[3], down = new bool[3], up = new bool[3];
+        static readonly bool[] held = new bool[3], up = new bool[3];
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         public static Vector3 mousePosition { get; private set; }
-        public static bool GetMouseButton(int button) { return held[button]; }
-        public static bool GetMouseButtonDown(int button) { return down[button]; }
         public static bool GetMouseButtonUp(int button) { return up[button]; }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 
@@ -68,12 +66,11 @@ namespace UnityEngine
         public static void SetMouse(Vector2 screenPosition, bool isHeld)
         {
             mousePosition = screenPosition;
-            if (isHeld && !held[0]) down[0] = true;
             if (!isHeld && held[0]) up[0] = true;
             held[0] = isHeld;
         }
         public static void PressKey(KeyCode key) { keysDown.Add(key); }
-        internal static void EndFrame() { Array.Clear(down, 0, 3); Array.Clear(up, 0, 3); keysDown.Clear(); }
+        internal static void EndFrame() { Array.Clear(up, 0, 3); keysDown.Clear(); }
         internal static void Reset() { EndFrame(); Array.Clear(held, 0, 3); mousePosition = Vector3.zero; }
     }
 
@@ -81,7 +78,6 @@ namespace UnityEngine
     {
         public static bool isDebugBuild { get { return false; } }
         public static void Log(object message) { Console.Error.WriteLine(message); }
-        public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
         public static void LogException(Exception exception)
         {

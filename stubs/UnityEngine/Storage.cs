@@ -43,22 +43,16 @@ namespace UnityEngine
         }
         static void Set(string key, JsonValue v) { Store[key] = v; dirty = true; }
         public static void SetInt(string key, int value) { Set(key, JsonValue.Create(value)); }
-        public static void SetFloat(string key, float value) { Set(key, JsonValue.Create(value)); }
         public static void SetString(string key, string value) { Set(key, JsonValue.Create(value ?? "")); }
         public static int GetInt(string key, int defaultValue = 0)
         {
             return Store.TryGetValue(key, out JsonValue v) && v.TryGetValue(out int i) ? i : defaultValue;
-        }
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return Store.TryGetValue(key, out JsonValue v) && v.TryGetValue(out float f) ? f : defaultValue;
         }
         public static string GetString(string key, string defaultValue = "")
         {
             return Store.TryGetValue(key, out JsonValue v) && v.TryGetValue(out string s) ? s : defaultValue;
         }
         public static bool HasKey(string key) { return Store.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Store.Remove(key)) dirty = true; }
         public static void DeleteAll() { Store.Clear(); dirty = true; }
     }
 
