@@ -116,7 +116,7 @@ namespace GameHost
             if (gauge != null && gauge.enabled && gauge.fillAmount < 1f)
                 sb.AppendLine("  gauge  " + EngineHost.PathOf(t) + ": " + (int)System.Math.Ceiling(System.Math.Max(0f, gauge.fillAmount) * 100f) + "%");
             Text text = t.GetComponent<Text>();
-            if (text != null && text.enabled && text.text.Length > 0)
+            if (text != null && text.enabled && text.text.Length > 0 && text.color.a > 0.01f)
                 sb.AppendLine("  text   " + EngineHost.PathOf(t) + ": \"" + text.text.Replace("\n", "\\n") + "\"");
             Image badge = t.name == "New" ? t.GetComponent<Image>() : null;
             if (badge != null && badge.color.a > 0)
