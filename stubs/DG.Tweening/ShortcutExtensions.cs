@@ -161,37 +161,39 @@ namespace DG.Tweening
 
         public static Tween DOFade(this SpriteRenderer target, float endValue, float duration)
         {
-            return new Tween(target, duration, () =>
-            {
-                float from = target.color.a;
-                return t => { Color c = target.color; c.a = Lerp(from, endValue, t); target.color = c; };
-            });
+            return Fade(target, () => target.color, c => target.color = c, endValue, duration);
         }
 
         public static Tween DOColor(this SpriteRenderer target, Color endValue, float duration)
         {
-            return new Tween(target, duration, () =>
-            {
-                Color from = target.color;
-                return t => target.color = LerpColor(from, endValue, t);
-            });
+            return Tint(target, () => target.color, c => target.color = c, endValue, duration);
         }
 
         public static Tween DOFade(this Graphic target, float endValue, float duration)
         {
-            return new Tween(target, duration, () =>
-            {
-                float from = target.color.a;
-                return t => { Color c = target.color; c.a = Lerp(from, endValue, t); target.color = c; };
-            });
+            return Fade(target, () => target.color, c => target.color = c, endValue, duration);
         }
 
         public static Tween DOColor(this Graphic target, Color endValue, float duration)
         {
+            return Tint(target, () => target.color, c => target.color = c, endValue, duration);
+        }
+
+        static Tween Fade(Component target, Func<Color> get, Action<Color> set, float endValue, float duration)
+        {
             return new Tween(target, duration, () =>
             {
-                Color from = target.color;
-                return t => target.color = LerpColor(from, endValue, t);
+                float from = get().a;
+                return t => { Color c = get(); c.a = Lerp(from, endValue, t); set(c); };
+            });
+        }
+
+        static Tween Tint(Component target, Func<Color> get, Action<Color> set, Color endValue, float duration)
+        {
+            return new Tween(target, duration, () =>
+            {
+                Color from = get();
+                return t => set(LerpColor(from, endValue, t));
             });
         }
 
