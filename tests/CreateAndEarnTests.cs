@@ -272,5 +272,15 @@ namespace Tests
             play.Do("wait 30");
             Assert.Contains("button UI/Panels/Tree/PartyTime/Start\n", play.Show().Replace("\r", "") + "\n");
         }
+
+        [Fact]
+        public void GemsArrivingDuringPartyTimesLockLeaveItLocked()
+        {
+            using var play = Islander(d => d.OnUpdateNowGem(21));
+            play.Do("click UI/Bottom/Tree", "wait 0.5", "click UI/Panels/Tree/PartyTime/Start", "wait 1");
+            M_EventManager.Instance.PostNotification(EVENT_TYPE.GAIN_GEM_UI, null, 1);
+            play.Do("wait 1");
+            Assert.Contains("UI/Panels/Tree/PartyTime/Start (cannot be pressed)", play.Show());
+        }
     }
 }

@@ -109,7 +109,7 @@ public class UI_InGamePartyTimeElement : MonoBehaviour
 
     void OnAfterGainGem()
     {
-        if (this.gameObject.activeInHierarchy)
+        if (this.gameObject.activeInHierarchy && !elementListImage.enabled) // not while Cor locks it
         {
             ButtonCoinActiveControl();
         }
