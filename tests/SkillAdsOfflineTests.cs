@@ -134,6 +134,17 @@ namespace Tests
         }
 
         [Fact]
+        public void ASkillUsedAgainAfterRechargeStaysLockedUntilItsNewCooldownEnds()
+        {
+            using var play = Island();
+            play.Do("click UI/Skills/Toggle", "wait 1", "click UI/Skills/Sunshine", "wait 31", "click UI/Skills/Recharge", "wait 2",
+                "click UI/Skills/Sunshine", "wait 1");
+            play.Do("wait " + (Left(User.skillCooltimeFinishTime[0]) - 2));
+            Refused(play, "UI/Skills/Sunshine");
+            play.Do("wait 3", "click UI/Skills/Sunshine");
+        }
+
+        [Fact]
         public void SkillUpgradesPayGemsAndRaiseTheSavedLevel()
         {
             using var play = Island(gems: 22);

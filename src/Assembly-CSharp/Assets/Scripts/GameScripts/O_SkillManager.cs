@@ -380,7 +380,9 @@ public class O_SkillManager : MonoBehaviour
     {
         isNowApplySkill0CoolTime = true;
         M_EventManager.Instance.PostNotification(EnumList.EVENT_TYPE.UPDATE_SKILL_ICON_GAUGE, this, (int)PrismType.SKY);
+        var tmpFinishTime = dataManager.dbUser.skillCooltimeFinishTime[(int)PrismType.SKY];
         yield return new WaitForSeconds(param);
+        if (tmpFinishTime != dataManager.dbUser.skillCooltimeFinishTime[(int)PrismType.SKY]) yield break; // used again after a recharge
         isNowApplySkill0CoolTime = false;
         M_EventManager.Instance.PostNotification(EnumList.EVENT_TYPE.UPDATE_SKILL_ICON_GAUGE, this, (int)PrismType.SKY);
     }
@@ -390,7 +392,9 @@ public class O_SkillManager : MonoBehaviour
         isNowApplySkill1CoolTime = true;
         M_EventManager.Instance.PostNotification(EnumList.EVENT_TYPE.UPDATE_SKILL_ICON_GAUGE, this,
             (int)PrismType.WATER);
+        var tmpFinishTime = dataManager.dbUser.skillCooltimeFinishTime[(int)PrismType.WATER];
         yield return new WaitForSeconds(param);
+        if (tmpFinishTime != dataManager.dbUser.skillCooltimeFinishTime[(int)PrismType.WATER]) yield break; // used again after a recharge
         isNowApplySkill1CoolTime = false;
         M_EventManager.Instance.PostNotification(EnumList.EVENT_TYPE.UPDATE_SKILL_ICON_GAUGE, this,
             (int)PrismType.WATER);
@@ -401,7 +405,9 @@ public class O_SkillManager : MonoBehaviour
         isNowApplySkill2CoolTime = true;
         M_EventManager.Instance.PostNotification(EnumList.EVENT_TYPE.UPDATE_SKILL_ICON_GAUGE, this,
             (int)PrismType.HUMAN);
+        var tmpFinishTime = dataManager.dbUser.skillCooltimeFinishTime[(int)PrismType.HUMAN];
         yield return new WaitForSeconds(param);
+        if (tmpFinishTime != dataManager.dbUser.skillCooltimeFinishTime[(int)PrismType.HUMAN]) yield break; // used again after a recharge
         isNowApplySkill2CoolTime = false;
         M_EventManager.Instance.PostNotification(EnumList.EVENT_TYPE.UPDATE_SKILL_ICON_GAUGE, this,
             (int)PrismType.HUMAN);
