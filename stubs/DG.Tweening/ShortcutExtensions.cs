@@ -13,48 +13,24 @@ namespace DG.Tweening
         public static int DOKill(this Component target, bool complete = false) { return TweenRunner.Kill(target, complete); }
 
         // ---- Transform ----
-        public static Tween DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
-        {
-            return new Tween(target, duration, () =>
-            {
-                Vector3 from = target.position;
-                return t => target.position = Vector3.LerpUnclamped(from, endValue, t);
-            });
-        }
+        public static Tween DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) { return Move(target, false, endValue, Vector3.one, duration); }
+        public static Tween DOMoveY(this Transform target, float endValue, float duration, bool snapping = false) { return Move(target, false, new Vector3(0, endValue, 0), Vector3.up, duration); }
+        public static Tween DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) { return Move(target, true, endValue, Vector3.one, duration); }
+        public static Tween DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false) { return Move(target, true, new Vector3(endValue, 0, 0), new Vector3(1, 0, 0), duration); }
+        public static Tween DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false) { return Move(target, true, new Vector3(0, endValue, 0), Vector3.up, duration); }
 
-        public static Tween DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        /// <summary>Moves the position (or the local position) to endValue on the axes that axes marks with 1.</summary>
+        static Tween Move(Transform target, bool local, Vector3 endValue, Vector3 axes, float duration)
         {
             return new Tween(target, duration, () =>
             {
-                float from = target.position.y;
-                return t => { Vector3 p = target.position; p.y = Lerp(from, endValue, t); target.position = p; };
-            });
-        }
-
-        public static Tween DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
-        {
-            return new Tween(target, duration, () =>
-            {
-                Vector3 from = target.localPosition;
-                return t => target.localPosition = Vector3.LerpUnclamped(from, endValue, t);
-            });
-        }
-
-        public static Tween DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
-        {
-            return new Tween(target, duration, () =>
-            {
-                float from = target.localPosition.x;
-                return t => { Vector3 p = target.localPosition; p.x = Lerp(from, endValue, t); target.localPosition = p; };
-            });
-        }
-
-        public static Tween DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
-        {
-            return new Tween(target, duration, () =>
-            {
-                float from = target.localPosition.y;
-                return t => { Vector3 p = target.localPosition; p.y = Lerp(from, endValue, t); target.localPosition = p; };
+                Vector3 from = local ? target.localPosition : target.position;
+                return t =>
+                {
+                    Vector3 p = local ? target.localPosition : target.position, to = Vector3.LerpUnclamped(from, endValue, t);
+                    p = new Vector3(axes.x > 0 ? to.x : p.x, axes.y > 0 ? to.y : p.y, axes.z > 0 ? to.z : p.z);
+                    if (local) target.localPosition = p; else target.position = p;
+                };
             });
         }
 

@@ -1,6 +1,6 @@
 // Stand-in for the Percent publisher SDK (event tracker, cross promotion, game id, device UUID) with no
-// network: the tracker and the promotion print ("[analytics]", "[promo]") and record what was asked; no
-// UUID was ever issued to this device.
+// network: the tracker and the promotion print ("[analytics]", "[promo]"), the promotion records what was
+// asked; no UUID was ever issued to this device.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -39,16 +39,7 @@ namespace Percent.Event
 {
     public class PercentTracker : MonoBehaviour
     {
-        /// <summary>Every event tracked, in order (host/tests may read it).</summary>
-        public static readonly List<string> Asked = new List<string>();
-
-        public void triggerSeeAdsReward() { Ask("triggerSeeAdsReward"); }
-        public void triggerInAppPurchase(string productId) { Ask("triggerInAppPurchase " + productId); }
-
-        static void Ask(string what)
-        {
-            Asked.Add(what);
-            Console.WriteLine("[analytics] percent " + what);
-        }
+        public void triggerSeeAdsReward() { Console.WriteLine("[analytics] percent triggerSeeAdsReward"); }
+        public void triggerInAppPurchase(string productId) { Console.WriteLine("[analytics] percent triggerInAppPurchase " + productId); }
     }
 }

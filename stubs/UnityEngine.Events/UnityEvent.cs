@@ -1,13 +1,11 @@
 // Stand-in for UnityEngine.Events: an event with the calls a scene file would hold (a target object, a
-// method name and its arguments; Instantiate points them at the clone) and listeners added by code.
+// method name and its arguments; Instantiate points them at the clone).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
-
     [Serializable]
     public class PersistentCall
     {
@@ -20,16 +18,12 @@ namespace UnityEngine.Events
     public class UnityEvent
     {
         public List<PersistentCall> persistentCalls = new List<PersistentCall>();
-        [NonSerialized] List<UnityAction> runtimeCalls = new List<UnityAction>();
 
         /// <summary>What the scene file wires in the inspector (host API).</summary>
         public void AddPersistentListener(Object target, string method, params object[] arguments)
         {
             persistentCalls.Add(new PersistentCall { target = target, method = method, arguments = arguments });
         }
-        public void AddListener(UnityAction call) { Runtime.Add(call); }
-        public void RemoveListener(UnityAction call) { Runtime.Remove(call); }
-        List<UnityAction> Runtime { get { return runtimeCalls ?? (runtimeCalls = new List<UnityAction>()); } }
 
         public void Invoke()
         {
@@ -44,11 +38,6 @@ namespace UnityEngine.Events
                 if (m == null) { Debug.LogError("UnityEvent: no method " + call.method + " on " + call.target); continue; }
                 try { m.Invoke(call.target, args.Length == 0 ? null : args); }
                 catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException ?? ex); }
-            }
-            foreach (UnityAction a in Runtime.ToArray())
-            {
-                try { a(); }
-                catch (Exception ex) { Debug.LogException(ex); }
             }
         }
     }

@@ -10,9 +10,9 @@ using System.Text.Json;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+    public enum ProductType { Consumable }
+    public enum InitializationFailureReason { }
+    public enum PurchaseFailureReason { PaymentDeclined }
     public enum PurchaseProcessingResult { Complete, Pending }
 
     public interface IStoreListener
@@ -66,7 +66,7 @@ namespace UnityEngine.Purchasing
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
             if (products.Exists(p => p.id == id)) return this;   // a product id is configured once
-            products.Add(new ProductDefinition(id, storeIDs?.For(GooglePlay.Name) ?? id, type));
+            products.Add(new ProductDefinition(id, storeIDs?.For(GooglePlay.Name) ?? id));
             return this;
         }
 
@@ -81,13 +81,9 @@ namespace UnityEngine.Purchasing
 
     public class ProductDefinition
     {
-        internal ProductDefinition(string id, string storeSpecificId, ProductType type)
-        {
-            this.id = id; this.storeSpecificId = storeSpecificId; this.type = type;
-        }
+        internal ProductDefinition(string id, string storeSpecificId) { this.id = id; this.storeSpecificId = storeSpecificId; }
         public string id { get; }
         public string storeSpecificId { get; }
-        public ProductType type { get; }
     }
 
     public class Product
@@ -149,35 +145,21 @@ namespace UnityEngine.Purchasing
         {
             readonly IStoreListener listener;
             readonly ProductCollection collection;
-            readonly List<Product> all;
-            bool purchasing;
             int transactions;
 
             public StoreController(IStoreListener listener, List<Product> all)
             {
-                this.listener = listener; this.all = all; collection = new ProductCollection(all);
+                this.listener = listener; collection = new ProductCollection(all);
             }
 
             public ProductCollection products { get { return collection; } }
 
             public void InitiatePurchase(Product product)
             {
-                string id = product?.definition.id;
+                string id = product.definition.id;
                 Console.WriteLine("[billing] purchase asked: " + id);
-                if (product == null || !all.Contains(product) || !product.availableToPurchase)
-                {
-                    Later(StoreDelay, () => listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable));
-                    return;
-                }
-                if (purchasing)
-                {
-                    Later(StoreDelay, () => listener.OnPurchaseFailed(product, PurchaseFailureReason.ExistingPurchasePending));
-                    return;
-                }
-                purchasing = true;
                 Later(StoreDelay, () =>
                 {
-                    purchasing = false;
                     if (!ApprovePurchasesForTests)
                     {
                         Console.WriteLine("[billing] purchase failed: " + id + " (payment declined, nothing was paid)");

@@ -32,8 +32,6 @@ namespace UnityEngine
 
         static readonly List<Animation> running = new List<Animation>();
 
-        public bool isPlaying { get { return playing; } }
-
         void OnEnable() { Play(); }
         void OnDisable() { playing = false; }
 

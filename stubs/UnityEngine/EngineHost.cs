@@ -93,7 +93,6 @@ namespace UnityEngine
             Resume(c => c.wait == null || (c.wait is WaitForSeconds w && Time.time >= c.resumeAt)
                 || (c.wait is Coroutine other && other.done) || (c.wait is AsyncOperation op && op.isDone));
             foreach (Behaviour b in Live()) if (b.started && b is MonoBehaviour) Send(b, "LateUpdate");
-            Resume(c => c.wait is WaitForEndOfFrame);
             FlushDestroy();
             Input.EndFrame();
             PlayerPrefs.Flush();
@@ -292,7 +291,6 @@ namespace UnityEngine
         {
             foreach (Coroutine c in coroutines.ToArray())
                 if (!c.done && !c.stepping && c.startFrame != Time.frameCount && ready(c)) Step(c);
-                else if (!c.done && !c.stepping && c.startFrame == Time.frameCount && c.wait is WaitForEndOfFrame && ready(c)) Step(c);
         }
 
         static void Step(Coroutine co)

@@ -1,5 +1,5 @@
 // Stand-in for Unity's WWW and WWWForm with no network: a request is printed and completes at once with
-// no response text and an error. Like Unity's WWW (a CustomYieldInstruction) it is an IEnumerator, so
+// no response text. Like Unity's WWW (a CustomYieldInstruction) it is an IEnumerator, so
 // `yield return www` in a coroutine waits while it is not done, which here is never.
 using System;
 using System.Collections;
@@ -32,21 +32,13 @@ namespace UnityEngine
 
     public class WWW : IEnumerator
     {
-        /// <summary>Every request the game made: "POST url" (host/tests may read it).</summary>
-        public static readonly List<string> Asked = new List<string>();
-
-        readonly string url;
-
         public WWW(string url, WWWForm form)
         {
-            this.url = url;
-            Asked.Add("POST " + url);
             Console.WriteLine("[www] POST " + url + " (" + form.data.Length + " bytes): no network");
         }
 
         public bool isDone { get { return true; } }
         public string text { get { return ""; } }
-        public string error { get { return "Cannot resolve destination host: no network (" + url + ")"; } }
         public void Dispose() { }
 
         // IEnumerator: waits while not done.
