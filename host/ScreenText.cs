@@ -100,11 +100,7 @@ namespace GameHost
             return (r.color.r - r.color.g > 0.4f ? " red" : "") + (r.color.a < 0.5f ? " faded" : "");
         }
 
-        static string At(Transform t)
-        {
-            Vector3 p = t.position;
-            return "(" + p.x.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + ", " + p.y.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + ")";
-        }
+        static string At(Transform t) { return "(" + N(t.position.x) + ", " + N(t.position.y) + ")"; }
 
         static void Walk(Transform t, StringBuilder sb)
         {

@@ -108,8 +108,7 @@ namespace GameHost
 
         static void BuildCamera(GameScene.Refs refs)
         {
-            int level = M_DataManager.Instance != null && M_DataManager.Instance.dbUser != null
-                ? Math.Max(1, M_DataManager.Instance.dbUser.nowHomeTreeLevel) : 1;
+            int level = Math.Max(1, M_DataManager.Instance.dbUser.nowHomeTreeLevel);
             float size = VarList.GetCameraSize(level);
 
             GameObject go = Obj("Main Camera", null);
@@ -225,9 +224,9 @@ namespace GameHost
             Transform p = pm.transform;
             M_DataManager dm = M_DataManager.Instance;
 
-            int animals = Count(dm, LiveType.ANIMAL, 25), fish = Count(dm, LiveType.FISH, 10);
-            int specials = Count(dm, LiveType.SPECIAL, 5), eggs = Count(dm, LiveType.EGG, 5);
-            int objects = dm != null && dm.objectInfo != null ? dm.objectInfo.Length : 82;
+            int animals = dm.liveInfo[LiveType.ANIMAL].Length, fish = dm.liveInfo[LiveType.FISH].Length;
+            int specials = dm.liveInfo[LiveType.SPECIAL].Length, eggs = dm.liveInfo[LiveType.EGG].Length;
+            int objects = dm.objectInfo.Length;
 
             pm.animalPool = new EZObjectPool[animals];
             for (int i = 0; i < animals; i++)
@@ -254,8 +253,7 @@ namespace GameHost
             var rotatable = new List<O_PoolManager.PossibleRotateObject>();
             for (int i = 0; i < objects; i++)
             {
-                bool turns = dm != null && dm.objectInfo != null ? dm.objectInfo[i].isPossibleRotate : i >= 36 && i <= 39;
-                if (!turns) continue;
+                if (!dm.objectInfo[i].isPossibleRotate) continue;
                 EZObjectPool turned = Pool("Object" + i + "Dir1", p, ObjectPrefab(prefabs, "Object" + i + "Dir1", i, 1).gameObject, 1);
                 rotatable.Add(new O_PoolManager.PossibleRotateObject
                 {
@@ -283,12 +281,6 @@ namespace GameHost
             refs.poolManager = pm;
         }
 
-        static int Count(M_DataManager dm, LiveType type, int fallback)
-        {
-            if (dm == null || dm.liveInfo == null || !dm.liveInfo.ContainsKey(type)) return fallback;
-            return dm.liveInfo[type].Length;
-        }
-
         /// <summary>The gold fruit (the "gold apple"): hidden until O_GoldFruitManager shows it somewhere in
         /// the tree's crown; tapping it (tag GoldFruit, on a layer the touch panel picks) opens its popup.
         /// Its sparkles (O_GoldEffect) run while it is shown.</summary>
@@ -314,7 +306,6 @@ namespace GameHost
         public static void Link(GameScene.Refs refs)
         {
             Parts parts = refs.world;
-            if (parts == null) return;
 
             // the game flow, after the UI half's objects (see the top comment)
             O_GameFlow flow = Obj<O_GameFlow>("GameFlow", null);
@@ -347,14 +338,11 @@ namespace GameHost
             skills.animalCountUi = refs.animalCountUi;
             refs.skillManager = skills;
 
-            if (refs.poolManager != null) refs.poolManager.interactionTextPool = refs.interactionTextPool;
-            if (refs.eggFishCreater != null) refs.eggFishCreater.fishCountUi = refs.fishCountUi;
-            if (refs.mainCamera != null) refs.mainCamera.touchPanel = refs.touchPanelImage;
-            if (refs.touchPanel != null)
-            {
-                parts.doubleTap.OnTap.AddPersistentListener(refs.touchPanel, "DoubleTap");
-                refs.leanCameraZoom.OnZoomStart.AddPersistentListener(refs.touchPanel, "CameraZoomStart");
-            }
+            refs.poolManager.interactionTextPool = refs.interactionTextPool;
+            refs.eggFishCreater.fishCountUi = refs.fishCountUi;
+            refs.mainCamera.touchPanel = refs.touchPanelImage;
+            parts.doubleTap.OnTap.AddPersistentListener(refs.touchPanel, "DoubleTap");
+            refs.leanCameraZoom.OnZoomStart.AddPersistentListener(refs.touchPanel, "CameraZoomStart");
         }
 
         /// <summary>The objects whose shop text is a fixed description: the nest, the decorations and the two
