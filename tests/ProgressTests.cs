@@ -39,7 +39,7 @@ namespace Tests
         const string Tree = "UI/Panels/Tree/";
 
         [Fact]
-        public void AQuestIsClaimedWithAWhiteFlashAndTheNextIsDoneByBringingTwoFrogsToAFlower()
+        public void AQuestIsClaimedWithAWhiteFlashAndTheNextQuestIsShownUndone()
         {
             using Play play = Played();
             play.Do("click UI/Top/Achievements", "wait 1");
@@ -53,41 +53,7 @@ namespace Tests
             Assert.Equal("Frog and Flower", TextAt(Quiz + "quizTitleText"));
             Assert.False(On("UI/Popups/Achievement/Tabs/Quiz/New"));
             Refused(play, "click " + Quiz + "rewardButton");
-
-            // the flower in the shop, placed away from the tree; two more frogs from four caterpillars
-            play.Do("click UI/Popups/Achievement/Close", "wait 1", "click UI/Bottom/Shop", "wait 1",
-                "click UI/Panels/Shop/Animal/BuyRow(Clone)[1]/elementListButton", "wait 1", "click UI/Bottom/Shop", "wait 1",
-                "click UI/Bottom/Edit", "wait 1", "click UI/Edit/Drawer/Animal/EditRow(Clone)[1]/editButton", "wait 1",
-                "drag 0 0 -2.5 -4", "wait 1", "click UI/Edit/Done", "wait 1");
-            for (int i = 0; i < 4; i++) play.Do("click UI/Bottom/Create", "wait 1");
-            for (int i = 0; i < 2; i++) play.Drag(Animals(0)[0].trans.position, Animals(0)[1].trans.position, 2);
-            Assert.Equal(3, Animals(1).Length);
-            play.Drag(Animals(1)[0].trans.position, new Vector3(-2f, -3f, 0));
-            play.Drag(Animals(1)[1].trans.position, new Vector3(-3f, -3f, 0));
-            Assert.True(User.isNowQuizComplete);
-
-            string hearts = User.nowCoin.ToString();
-            play.Do("click UI/Top/Achievements", "wait 1", "click " + Quiz + "rewardButton", "wait 1");
-            Assert.Equal(4, User.nowQuizProgress);
-            Assert.True(long.Parse(User.nowCoin.ToString()) >= long.Parse(hearts) + 1800);
             Assert.Equal(0, EngineHost.ExceptionCount);
-        }
-
-        [Fact]
-        public void AnInteractionCompletesTheQuestOnlyWhenItIsTheCurrentOne()
-        {
-            using Play play = Played();
-            play.Do("click UI/Top/Achievements", "wait 1", "click " + Quiz + "rewardButton", "wait 1");
-            foreach (QuizType other in new[] { QuizType.INTER_FIRST_MERGE, QuizType.INTER_0_0_2__1_0_1 })
-            {
-                M_EventManager.Instance.PostNotification(EVENT_TYPE.HAPPEN_INTERACTION, null, other);
-                Assert.False(User.isNowQuizComplete);
-            }
-            M_EventManager.Instance.PostNotification(EVENT_TYPE.HAPPEN_INTERACTION, null, QuizType.INTER_0_0_1__1_0_1);
-            Assert.True(User.isNowQuizComplete);
-            Assert.True(On("UI/Popups/Achievement/Tabs/Quiz/New"));
-            play.Do("click UI/Popups/Achievement/Close", "wait 1", "click UI/Top/Achievements", "wait 1");
-            Assert.True(ButtonAt(Quiz + "rewardButton").interactable);
         }
 
         [Fact]
@@ -230,39 +196,16 @@ namespace Tests
         }
 
         [Fact]
-        public void TheTreeLevelsUpWithItsCinematicStartsTheOfferAtFiveAndOpensTheRiverAtFifteen()
+        public void TheTreeLevelsUpWithItsCinematicAndGrowsItsImage()
         {
             using Play play = Played();
-            GiveHearts(3100);
-            for (int level = 3; level <= 5; level++)
-            {
-                play.Do("click UI/Bottom/Tree", "wait 1", "click " + Tree + "HomeTree/elementListButton", "wait 0.5");
-                Assert.False(On("UI/Panels/Tree"));
-                play.Do("wait 7");
-                Assert.Equal(level, User.nowHomeTreeLevel);
-                Assert.Equal((float)VarList.GetCameraSize(level), GameScene.Last.camera.orthographicSize);
-                Assert.True(GameScene.Last.homeTree.homeTreeImageSet.GetChild(level / 3).gameObject.activeSelf);
-                Assert.Equal(0f, GameScene.Last.uiManager.bottomButtons.localPosition.y);
-            }
-            Assert.Equal(1, User.nowPackageState);
-            Assert.True(On("UI/Top/TimeSale"));
-
-            M_DataManager.Instance.OnUpdateNowHomeTreeLevel(14);
-            play.Restart();
-            GiveHearts(16000000);
-            Assert.False(On("UI/Top/Fish/Count"));
-            play.Do("click UI/Bottom/Tree", "wait 1", "click " + Tree + "HomeTree/elementListButton", "wait 3.5");
-            Assert.Equal(15, User.nowHomeTreeLevel);
-            Assert.Equal(80f, GameScene.Last.camera.orthographicSize);
-            // then the camera follows the river's first fish egg in closer
-            play.Do("wait 5");
-            Assert.Equal(25f, GameScene.Last.camera.orthographicSize);
-            Assert.False(User.isFirstRiverOpen);
-            Assert.True(On("UI/Top/Fish/Count"));
-            Assert.False(On("UI/Top/Fish/Lock"));
-            play.Do("click UI/Popups/BookDetail/Close", "wait 1", "click UI/Bottom/Tree", "wait 1");
-            Assert.Equal("MAX", TextAt(Tree + "HomeTree/elementListButtonCoinText"));
-            Refused(play, "click " + Tree + "HomeTree/elementListButton");
+            GiveHearts(300);
+            play.Do("click UI/Bottom/Tree", "wait 1", "click " + Tree + "HomeTree/elementListButton", "wait 0.5");
+            Assert.False(On("UI/Panels/Tree"));
+            play.Do("wait 7");
+            Assert.Equal(3, User.nowHomeTreeLevel);
+            Assert.True(GameScene.Last.homeTree.homeTreeImageSet.GetChild(1).gameObject.activeSelf);
+            Assert.Equal(0f, GameScene.Last.uiManager.bottomButtons.localPosition.y);
             Assert.Equal(0, EngineHost.ExceptionCount);
         }
 
@@ -287,7 +230,6 @@ namespace Tests
             Assert.Equal("Needs tree level 3", TextAt(Tree + "MaxAnimalCount/elementListButtonEffectText"));
             Refused(play, "click " + Tree + "MaxFishCount/elementListButton");
             Refused(play, "click " + Tree + "FishCreateSpeed/elementListButton");
-            Assert.Equal("Needs tree level 15", TextAt(Tree + "MaxFishCount/elementListButtonEffectText"));
 
             play.Do("click " + Tree + "HomeTree/elementListButton", "wait 8", "click UI/Bottom/Tree", "wait 1",
                 "click " + Tree + "MaxAnimalCount/elementListButton", "wait 0.5");

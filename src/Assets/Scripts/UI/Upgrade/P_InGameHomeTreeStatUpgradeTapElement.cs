@@ -1,10 +1,5 @@
-using UnityEngine;
-
-// The common part of the home tree's stat rows in the tree tab (max animals, max fish, max create count,
-// gauge speed, fish create speed), written like UI_InGameUIHomeTreeAutoCreateCount: a row pays hearts for
-// the stat's next level, saves it and tells the stat's listeners. Its level stops where the tree allows
-// (its ...RequireHomeTreeLevel array at the tree level - 1) and at the array's last value (the maximum).
-public abstract class UI_InGameUIHomeTreeStatUpgrade : P_InGameUpgradeTapElement
+// Home tree stat row, like UI_InGameUIHomeTreeAutoCreateCount
+public abstract class P_InGameHomeTreeStatUpgradeTapElement : P_InGameUpgradeTapElement
 {
     protected abstract int NowUpgradeLevel { get; }
     protected abstract int[] RequireHomeTreeLevel { get; }
@@ -38,20 +33,6 @@ public abstract class UI_InGameUIHomeTreeStatUpgrade : P_InGameUpgradeTapElement
         return NowUpgradeLevel >= RequireHomeTreeLevel[dataManager.dbUser.nowHomeTreeLevel - 1];
     }
 
-    // the first tree level that allows a level above the current one
-    int NeededHomeTreeLevel()
-    {
-        int[] tmpRequire = RequireHomeTreeLevel;
-        for (int i = 0; i < tmpRequire.Length; i++)
-        {
-            if (tmpRequire[i] > NowUpgradeLevel)
-            {
-                return i + 1;
-            }
-        }
-        return tmpRequire.Length;
-    }
-
     public override void ButtonCoinActiveControl()
     {
         Keiwando.BigInteger.BigInteger nowCoin = dataManager.dbUser.nowCoin;
@@ -80,7 +61,7 @@ public abstract class UI_InGameUIHomeTreeStatUpgrade : P_InGameUpgradeTapElement
         }
         else if (IsCappedByHomeTree())
         {
-            UpdateInfoText(tmpLevelText, NowEffectText, Localized("홈트리레벨필요텍스트앞") + NeededHomeTreeLevel() + Localized("홈트리레벨필요텍스트뒤"), RequireCoin.ToString());
+            UpdateInfoText(tmpLevelText, NowEffectText, Localized("홈트리레벨필요텍스트앞") + (dataManager.dbUser.nowHomeTreeLevel + 1) + Localized("홈트리레벨필요텍스트뒤"), RequireCoin.ToString());
         }
         else
         {

@@ -1,5 +1,5 @@
-// The tree tab's row for the seconds between two fish eggs in the river.
-public class UI_InGameUIHomeTreeFishCreateSpeed : UI_InGameUIHomeTreeStatUpgrade
+// Tree row: seconds between fish eggs
+public class UI_InGameUIHomeTreeFishCreateSpeed : P_InGameHomeTreeStatUpgradeTapElement
 {
     protected override int NowUpgradeLevel { get { return dataManager.dbUser.nowHomeTreeFishCreateSpeedLevel; } }
     protected override int[] RequireHomeTreeLevel { get { return dataManager.homeTreeInfo.fishCreateSpeedRequireHomeTreeLevel; } }
@@ -12,7 +12,7 @@ public class UI_InGameUIHomeTreeFishCreateSpeed : UI_InGameUIHomeTreeStatUpgrade
         dataManager.OnUpdateNowHomeTreeFishCreateSpeedLevel(tmpLevel);
     }
 
-    // O_EggFishCreater reads VarList.GetFishCreateSpeed() before each wait: it needs no message
+    // O_EggFishCreater reads it before each wait
     protected override void TellListeners()
     {
     }

@@ -1,5 +1,5 @@
-// The tree tab's row for the seconds the create button's gauge takes to make one animal ready.
-public class UI_InGameUIHomeTreeGaugeSpeed : UI_InGameUIHomeTreeStatUpgrade
+// Tree row: create gauge seconds
+public class UI_InGameUIHomeTreeGaugeSpeed : P_InGameHomeTreeStatUpgradeTapElement
 {
     protected override int NowUpgradeLevel { get { return dataManager.dbUser.nowHomeTreeGaugeSpeedLevel; } }
     protected override int[] RequireHomeTreeLevel { get { return dataManager.homeTreeInfo.gaugeSpeedRequireHomeTreeLevel; } }

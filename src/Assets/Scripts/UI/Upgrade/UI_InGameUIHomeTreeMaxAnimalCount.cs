@@ -1,5 +1,5 @@
-// The tree tab's row for the most animals the island holds (UI_InGameUILiveCount shows and enforces it).
-public class UI_InGameUIHomeTreeMaxAnimalCount : UI_InGameUIHomeTreeStatUpgrade
+// Tree row: max animal count
+public class UI_InGameUIHomeTreeMaxAnimalCount : P_InGameHomeTreeStatUpgradeTapElement
 {
     protected override int NowUpgradeLevel { get { return dataManager.dbUser.nowHomeTreeMaxAnimalCountLevel; } }
     protected override int[] RequireHomeTreeLevel { get { return dataManager.homeTreeInfo.maxAnimalCountRequireHomeTreeLevel; } }
@@ -12,7 +12,7 @@ public class UI_InGameUIHomeTreeMaxAnimalCount : UI_InGameUIHomeTreeStatUpgrade
         dataManager.OnUpdateNowHomeTreeMaxAnimalCountLevel(tmpLevel);
     }
 
-    // the animal count recomputes its maximum from VarList on every change of the count: a change of 0 tells it
+    // a change of 0 updates the max
     protected override void TellListeners()
     {
         M_EventManager.Instance.PostNotification(NorvelixLibrary.EnumList.EVENT_TYPE.SET_ANIMAL_COUNT, this, 0);

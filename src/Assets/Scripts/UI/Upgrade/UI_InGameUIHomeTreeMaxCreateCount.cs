@@ -1,5 +1,5 @@
-// The tree tab's row for how many animals the create button holds ready (UI_InGameCreateButton).
-public class UI_InGameUIHomeTreeMaxCreateCount : UI_InGameUIHomeTreeStatUpgrade
+// Tree row: max create count
+public class UI_InGameUIHomeTreeMaxCreateCount : P_InGameHomeTreeStatUpgradeTapElement
 {
     protected override int NowUpgradeLevel { get { return dataManager.dbUser.nowHomeTreeMaxCreateCountLevel; } }
     protected override int[] RequireHomeTreeLevel { get { return dataManager.homeTreeInfo.maxCreateCountRequireHomeTreeLevel; } }

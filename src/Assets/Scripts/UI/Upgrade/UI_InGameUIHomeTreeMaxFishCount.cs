@@ -1,5 +1,5 @@
-// The tree tab's row for the most fish the river holds (the fish UI_InGameUILiveCount shows and enforces it).
-public class UI_InGameUIHomeTreeMaxFishCount : UI_InGameUIHomeTreeStatUpgrade
+// Tree row: max fish count
+public class UI_InGameUIHomeTreeMaxFishCount : P_InGameHomeTreeStatUpgradeTapElement
 {
     protected override int NowUpgradeLevel { get { return dataManager.dbUser.nowHomeTreeMaxFishCountLevel; } }
     protected override int[] RequireHomeTreeLevel { get { return dataManager.homeTreeInfo.maxFishCountRequireHomeTreeLevel; } }
@@ -12,7 +12,7 @@ public class UI_InGameUIHomeTreeMaxFishCount : UI_InGameUIHomeTreeStatUpgrade
         dataManager.OnUpdateNowHomeTreeMaxFishCountLevel(tmpLevel);
     }
 
-    // the fish count recomputes its maximum from VarList on every change of the count: a change of 0 tells it
+    // a change of 0 updates the max
     protected override void TellListeners()
     {
         M_EventManager.Instance.PostNotification(NorvelixLibrary.EnumList.EVENT_TYPE.SET_FISH_COUNT, this, 0);
