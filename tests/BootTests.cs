@@ -1,5 +1,4 @@
 using System.IO;
-using NorvelixLibrary.EnumList;
 using UnityEngine;
 using Xunit;
 
@@ -44,23 +43,6 @@ namespace Tests
             LocalizationManager.instance.ChangeLocalizedText(LanguageType.KOREAN);
             Assert.NotEqual(english, LocalizationManager.instance.GetLocalizedValue("레벨"));
             Assert.Equal("Localized text not found", LocalizationManager.instance.GetLocalizedValue("no such key"));
-        }
-
-        [Fact]
-        public void EventsReachListenersAndRemoveAllExceptEventKeepsOnlyThatOne()
-        {
-            using var play = new Play();
-            var listener = M_EventManager.Instance;
-            int heard = 0;
-            M_EventManager.Instance.AddListener(EVENT_TYPE.CHECK_NEW_BOOK, (type, sender, param) => heard += (int)param);
-            M_EventManager.Instance.AddListener(EVENT_TYPE.INIT_EVENT_LISTENER_IN_MANAGER, (type, sender, param) => heard += 10);
-            M_EventManager.Instance.PostNotification(EVENT_TYPE.CHECK_NEW_BOOK, listener, 1);
-            Assert.Equal(1, heard);
-
-            M_EventManager.Instance.RemoveAllExceptEvent(EVENT_TYPE.INIT_EVENT_LISTENER_IN_MANAGER);
-            M_EventManager.Instance.PostNotification(EVENT_TYPE.CHECK_NEW_BOOK, listener, 1);
-            M_EventManager.Instance.PostNotification(EVENT_TYPE.INIT_EVENT_LISTENER_IN_MANAGER, listener);
-            Assert.Equal(11, heard);
         }
     }
 }

@@ -188,6 +188,10 @@ namespace Tests
 
             play.Do("click UI/Top/Achievements", "wait 1", "click UI/Popups/Achievement/Tabs/Quiz", "wait 0.5");
             Assert.Contains("UI/Popups/Achievement/Quiz/rewardButtonText: \"Claim\"", play.Show());
+            string hearts = User.nowCoin.ToString();
+            play.Do("click UI/Popups/Achievement/Quiz/rewardButton", "wait 1");
+            Assert.Equal(4, User.nowQuizProgress);
+            Assert.True(long.Parse(User.nowCoin.ToString()) >= long.Parse(hearts) + 1800);
         }
 
         [Fact]

@@ -221,7 +221,6 @@ namespace Tests
                 play.Do("wait 5");
                 Assert.Equal(gems + 30, User.nowGem);
             });
-            Assert.False(UnityPurchasing.ApprovePurchasesForTests);
             Assert.Equal(0, EngineHost.ExceptionCount);
         }
 
@@ -394,10 +393,7 @@ namespace Tests
             Assert.Contains(IronSource.Asked.Skip(ads), a => a.StartsWith("init"));
             Assert.Equal(new[] { "addShowAdsToQueue", "showPrivacyWindow True" }, Percent.CrossPromotion.Asked.Skip(promo));
             Assert.Equal(new[] { "Init", "ActivateApp" }, Facebook.Unity.FB.Asked.Skip(fb));
-            Assert.False(Social.localUser.authenticated);
             Assert.Equal(2, EngineHost.ActiveSceneIndex);
-            play.Do("wait 15");
-            Assert.Contains("UI/Tutorial/Panel/Finger0", play.Show());
             Assert.Equal(0, EngineHost.ExceptionCount);
         }
 

@@ -301,6 +301,9 @@ namespace Tests
             p.Do("click UI/Popups/BookDetail/Close", "wait 1");
             p.Drag(Pos(fish), new Vector3(Pos(fish).x, -45, 0), 3);
             Assert.True(Pos(fish).y < -56, "the fish swam back to the river, now at " + Pos(fish));
+            p.Do("click UI/Bottom/Tree", "wait 1");
+            Assert.Contains("HomeTree/elementListButtonCoinText: \"MAX\"", p.Show());
+            Assert.StartsWith("cannot be pressed", Refused(p, "click UI/Panels/Tree/HomeTree/elementListButton"));
             Assert.Equal(0, EngineHost.ExceptionCount);
         }
 

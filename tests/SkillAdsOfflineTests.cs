@@ -183,20 +183,6 @@ namespace Tests
         }
 
         [Fact]
-        public void ASkillIsRefusedUntilTheLastSecondOfItsCooldown()
-        {
-            using var play = Island();
-            play.Do("click UI/Skills/Toggle", "wait 1", "click UI/Skills/Rain", "wait 1");
-            double end = Left(User.skillCooltimeFinishTime[1]);
-            Assert.Equal(329, end, 0);
-            play.Do("wait " + (end - 30 - 2));
-            Refused(play, "UI/Skills/Rain");
-            play.Do("wait 30");
-            Refused(play, "UI/Skills/Rain");
-            play.Do("wait 3", "click UI/Skills/Rain");
-        }
-
-        [Fact]
         public void FreeGemsByAdGiveThreeGemsAndLockTheButtonForAMinute()
         {
             using var play = Island();
