@@ -15,6 +15,7 @@ public class O_OneSunshine : MonoBehaviour
 
     private Vector3 firstLocalPos;
     private Coroutine alphaCor;
+    private Coroutine stopCor;
 
     private bool isOverTop;
 
@@ -36,6 +37,7 @@ public class O_OneSunshine : MonoBehaviour
     {
         if (param)
         {
+            if (stopCor != null) StopCoroutine(stopCor);
             gameObject.SetActive(true);
             Invoke("StartSunshine", 0.1f);
         }
@@ -61,7 +63,7 @@ public class O_OneSunshine : MonoBehaviour
 
     private void StopSunshine()
     {
-        if (gameObject.activeSelf) StartCoroutine(StopSunshineCor());
+        if (gameObject.activeSelf) stopCor = StartCoroutine(StopSunshineCor());
     }
 
     public IEnumerator StopSunshineCor()
@@ -87,6 +89,7 @@ public class O_OneSunshine : MonoBehaviour
             alphaCor = null;
         }
         trans.localPosition = firstLocalPos;
+        isOverTop = false;
         image1.DOFade(0f, 0f);
         image2.DOFade(0f, 0f);
     }

@@ -181,6 +181,7 @@ public class UI_InGameUIManager : MonoBehaviour, IEventListener
     public O_MainTree homeTree;
     public O_GoldFruitManager goldFruitManager;
     public Canvas sunshineCanvas;
+    private Coroutine sunshineCanvasCor;
     #region LoadingPanel
     public GameObject loadingPanel;
     private Coroutine loadingCor;
@@ -436,7 +437,11 @@ public class UI_InGameUIManager : MonoBehaviour, IEventListener
 
     private void OnUseSkill0SunshineCanvasActiveControl(bool param)
     {
-        StartCoroutine(OnUseSkill0SunshineCanvasActiveControlCor(param));
+        if (sunshineCanvasCor != null)
+        {
+            StopCoroutine(sunshineCanvasCor);
+        }
+        sunshineCanvasCor = StartCoroutine(OnUseSkill0SunshineCanvasActiveControlCor(param));
     }
 
     public IEnumerator OnUseSkill0SunshineCanvasActiveControlCor(bool param)
