@@ -69,8 +69,8 @@ public class O_MainCamera : MonoBehaviour {
 	}
 
 	void OnCameraShake() {
-		transform.DOKill ();
-		transform.position = firstPos;
+		transform.DOKill (true);
+		firstPos = transform.position;
 		transform.DOShakePosition (.14f, new Vector3 (.08f, .08f, 0f), 3).OnComplete (() => {
 			transform.position = firstPos;
 		});
