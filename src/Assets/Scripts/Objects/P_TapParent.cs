@@ -63,10 +63,7 @@ public class P_TapParent : MonoBehaviour
 
         for(int i=0;i<tapButtons.Length;i++)
         {
-            if (tapButtons[i].tapButtonIndex != param)
-            {
-                tapButtons[i].OnTapClick(param);
-            }
+            tapButtons[i].OnTapClick(param);
         }
     }
 }
