@@ -94,6 +94,7 @@ public class O_Fish : P_Live {
 		M_EventManager.Instance.PostNotification(EVENT_TYPE.REMOVE_MERGE_MANAGER, this, this);
 		M_EventManager.Instance.PostNotification(EVENT_TYPE.SET_FISH_COUNT, this, -1);
 		isInitComplete = false;
+		EndTriggerEnter();
 		if(followIcon != null)
 		{
 			followIcon.gameObject.SetActive(false);

@@ -132,6 +132,7 @@ public class O_FishEgg : P_Live
         M_EventManager.Instance.PostNotification(EVENT_TYPE.REMOVE_MERGE_MANAGER, this, this);
         M_EventManager.Instance.PostNotification(EVENT_TYPE.SET_FISH_COUNT, this, -1);
         isInitComplete = false;
+        EndTriggerEnter();
         if (followIcon != null)
         {
             followIcon.gameObject.SetActive(false);

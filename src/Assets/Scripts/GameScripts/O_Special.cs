@@ -101,6 +101,7 @@ public class O_Special : P_Live
         M_EventManager.Instance.RemoveListener(EnumList.EVENT_TYPE.USE_SKILL_1, OnEvent);
         M_EventManager.Instance.RemoveListener(EnumList.EVENT_TYPE.EDIT_MODE_CHANGE, OnEvent);
         M_EventManager.Instance.RemoveListener(EnumList.EVENT_TYPE.LEVEL_UP_LIVE, OnEvent);
+        EndTriggerEnter();
 
         if (followIcon != null)
         {

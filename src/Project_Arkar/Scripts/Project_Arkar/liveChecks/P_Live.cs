@@ -349,6 +349,7 @@ public class P_Live : P_Thing
         M_EventManager.Instance.PostNotification(EnumList.EVENT_TYPE.SET_ANIMAL_COUNT, this, -1);
 
         isInitComplete = false;
+        EndTriggerEnter();
 
         if (followIcon != null)
         {
@@ -683,6 +684,14 @@ public class P_Live : P_Thing
             yield return new WaitForFixedUpdate();
         }
 
+        rigidColl.isTrigger = true;
+        rigid.bodyType = RigidbodyType2D.Kinematic;
+        triggerCor = null;
+    }
+
+    /// <summary>Ends TriggerEnterCor's push-out as it would end, for a live switched off while it runs.</summary>
+    protected void EndTriggerEnter()
+    {
         rigidColl.isTrigger = true;
         rigid.bodyType = RigidbodyType2D.Kinematic;
         triggerCor = null;
