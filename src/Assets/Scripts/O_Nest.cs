@@ -73,6 +73,7 @@ public class O_Nest : P_Object {
 		eggSprite.gameObject.SetActive (false);
 		M_EventManager.Instance.RemoveListener (NorvelixLibrary.EnumList.EVENT_TYPE.EDIT_MODE_CHANGE, OnEvent);
 		M_EventManager.Instance.PostNotification (NorvelixLibrary.EnumList.EVENT_TYPE.REMOVE_SET_OBJECT_MANAGER,this, this);
+		M_EventManager.Instance.RemoveListener (NorvelixLibrary.EnumList.EVENT_TYPE.OBJECT_ACTIVE_MODE, OnEvent);
 	}
 
 	public override void InitInfo(J_ObjectInfo tmpObjectInfo, int tmpIndex, bool tmpIsFirstLoad, int tmpDirection)
