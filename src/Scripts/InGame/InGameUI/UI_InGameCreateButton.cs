@@ -89,6 +89,7 @@ public class UI_InGameCreateButton : MonoBehaviour
 
                 if (autoGaugeFront.fillAmount >= 1)
                 {
+                    while (animalCountUi.liveCount >= animalCountUi.liveMaxCount) yield return null;
                     CheckAutoCreate();
                     yield break;
                 }
