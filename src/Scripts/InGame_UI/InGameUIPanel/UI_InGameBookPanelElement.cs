@@ -30,6 +30,7 @@ public class UI_InGameBookPanelElement : MonoBehaviour
 
         bookAnimalImage.sprite = tmpImage;
         liveType = tmpLiveType;
+        newImage.SetActive(M_DataManager.Instance.dbUser.isShouldShowNewLive[liveType][transform.GetSiblingIndex()]);
     }
 
     public void UpdateSetActiveElement(bool tmpIsActive)
