@@ -345,7 +345,7 @@ public class O_SkillManager : MonoBehaviour
         if (tmpEffectTime > 0)
         {
             // Rain Sound Start
-            M_SoundManager.Instance.DOKill();
+            M_SoundManager.Instance.rain.DOKill();
             M_SoundManager.Instance.rain.Play();
             M_SoundManager.Instance.rain.DOFade(0, 0);
             M_SoundManager.Instance.rain.DOFade(1f, 2f);
