@@ -120,6 +120,23 @@ namespace Tests
         }
 
         [Fact]
+        public void AFullAutoGaugeCreatesAsSoonAsAMergeMakesRoom()
+        {
+            using var play = Islander(d =>
+            {
+                d.OnUpdateIsAutoCreate(true);
+                Live(d, LiveType.ANIMAL, 1, -4, 5); Live(d, LiveType.ANIMAL, 1, -4, -3);
+                for (int i = 0; i < 8; i++) Live(d, LiveType.ANIMAL, 24, -4 + i, 8);
+            });
+            play.Do("wait 31");
+            Assert.Equal(10, AnimalCount);
+            Assert.Equal("5/5", Text(Charges));
+            play.Drag(Animals(1)[1].trans.position, Animals(1)[0].trans.position, 0.5);
+            Assert.Equal(10, AnimalCount);
+            Assert.Single(Animals(0));
+        }
+
+        [Fact]
         public void AnimalsDropHeartsAndSpecialsSometimesGemsAndBothAreKept()
         {
             using var play = Islander(d =>

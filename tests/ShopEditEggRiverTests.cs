@@ -186,7 +186,7 @@ namespace Tests
         [Fact]
         public void TheObjectToggleFadesObjectsAndTheTreeAndIsKept()
         {
-            using var p = new Player { animals = new[] { 0 }, placed = new[] { (0, new Vector3(3, 4, 0)) } }.Start();
+            using var p = new Player { animals = new[] { 0 }, placed = new[] { (0, new Vector3(3, 4, 0)), (35, NestAt) } }.Start();
             p.Do("click UI/Top/ObjectMode", "wait 1");
             string field = Field(p);
             Assert.Contains("object 0 faded at (3.0, 4.0)", field);
@@ -199,6 +199,14 @@ namespace Tests
             p.Do("click UI/Top/ObjectMode", "wait 1");
             Assert.Contains("object 0 at (3.0, 4.0)", Field(p));
             Assert.Contains("home tree at", Field(p));
+
+            // a nest taken off the field no longer follows the toggle
+            var nest = (O_Nest)O_GameFlow.Instance.activeObjectList.Single(o => o is O_Nest);
+            p.Do("click UI/Bottom/Edit", "wait 1", "touch 0 -6", "wait 1", "click UI/TouchAndRemove/RemoveButton", "wait 1", "click UI/Edit/Done", "wait 1");
+            Assert.False(nest.gameObject.activeSelf);
+            float alpha = nest.spriteRenderer[0].color.a;
+            p.Do("click UI/Top/ObjectMode", "wait 1");
+            Assert.Equal(alpha, nest.spriteRenderer[0].color.a);
         }
 
         // ---- 5. eggs and nests ----
@@ -257,6 +265,26 @@ namespace Tests
             p.Drag(new Vector3(-3, -3, 0), NestAt);
             Assert.Contains("UI/Popups/Nest/Mix\n", p.Show("UI/Popups/Nest") + "\n");
             Assert.Equal(Color.white, popup.nestElementPartsBackImage[0].color);
+        }
+
+        [Fact]
+        public void AnAnimalMixedAwayWhilePushedOffAnObjectGoesBackToThePoolReadyToBePushedAgain()
+        {
+            // an object just below each animal of the phoenix egg: walking down, they bump into it
+            var below = new[] { -4f, -1.5f, 1f }.Select(x => (0, new Vector3(x, 6, 0)));
+            using var p = new Player { animals = new[] { 2, 2, 4 }, placed = below.Append((35, NestAt)).ToArray(), eggs = new[] { 0 } }.Start();
+            p.Drag(new Vector3(-3, -3, 0), NestAt);
+            P_Live pushed = null;
+            for (int i = 0; i < 3600 && pushed == null; i++)
+            {
+                p.Game.Frame();
+                pushed = O_GameFlow.Instance.activeLiveList[LiveType.ANIMAL].FirstOrDefault(a => a.rigid.bodyType == RigidbodyType2D.Dynamic);
+            }
+            Assert.NotNull(pushed);
+            p.Do("click UI/Popups/Nest/Mix");
+            Assert.False(pushed.gameObject.activeSelf);
+            Assert.Equal(RigidbodyType2D.Kinematic, pushed.rigid.bodyType);
+            Assert.True(pushed.rigidColl.isTrigger);
         }
 
         [Fact]

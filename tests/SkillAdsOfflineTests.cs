@@ -137,11 +137,29 @@ namespace Tests
         public void ASkillUsedAgainAfterRechargeStaysLockedUntilItsNewCooldownEnds()
         {
             using var play = Island();
-            play.Do("click UI/Skills/Toggle", "wait 1", "click UI/Skills/Sunshine", "wait 31", "click UI/Skills/Recharge", "wait 2",
-                "click UI/Skills/Sunshine", "wait 1");
+            play.Do("click UI/Skills/Toggle", "wait 1", "click UI/Skills/Sunshine", "wait 31", "click UI/Skills/Recharge", "wait 1.5",
+                "click UI/Skills/Sunshine", "wait 4");
+            // used again within the 3 s the first sunshine fades out in, it stays on
+            Assert.Contains("overlay UI/Sunshine", play.Show());
+            Assert.True(EngineHost.Find("UI/Sunshine/Ray0").activeSelf);
             play.Do("wait " + (Left(User.skillCooltimeFinishTime[0]) - 2));
             Refused(play, "UI/Skills/Sunshine");
             play.Do("wait 3", "click UI/Skills/Sunshine");
+        }
+
+        [Fact]
+        public void ASunshineRayStoppedJustPastTheTopMarkWrapsAroundTheNextTime()
+        {
+            using var play = Island();
+            M_DataManager.Instance.OnUpdateNowSkillLevel(0, 2);
+            play.Restart();
+            Transform ray = EngineHost.Find("UI/Sunshine/Ray0").transform;
+            float top = EngineHost.Find("UI/Sunshine/TopX").transform.localPosition.x;
+            play.Do("click UI/Skills/Toggle", "wait 1", "click UI/Skills/Sunshine", "wait 29.8");
+            while (ray.localPosition.x >= top) play.Do("wait 0.02");
+            // the app is away until the sunshine has ended, so it stops while the ray fades out at the top
+            play.Do("pause", "wait 10", "resume", "wait 4", "click UI/Skills/Recharge", "wait 1.5", "click UI/Skills/Sunshine", "wait 31.5");
+            Assert.True(ray.localPosition.x > top, ray.localPosition.x.ToString());
         }
 
         [Fact]
