@@ -156,7 +156,7 @@ namespace Tests
             Transform ray = EngineHost.Find("UI/Sunshine/Ray0").transform;
             float top = EngineHost.Find("UI/Sunshine/TopX").transform.localPosition.x;
             play.Do("click UI/Skills/Toggle", "wait 1", "click UI/Skills/Sunshine", "wait 29.8");
-            while (ray.localPosition.x >= top) play.Do("wait 0.02");
+            for (int i = 0; i < 60 && ray.localPosition.x >= top; i++) play.Do("wait 0.02");
             // the app is away until the sunshine has ended, so it stops while the ray fades out at the top
             play.Do("pause", "wait 10", "resume", "wait 4", "click UI/Skills/Recharge", "wait 1.5", "click UI/Skills/Sunshine", "wait 31.5");
             Assert.True(ray.localPosition.x > top, ray.localPosition.x.ToString());
