@@ -865,7 +865,7 @@ public class UI_InGameUIManager : MonoBehaviour, IEventListener
             autoButton.DOKill();
             autoButton.DOLocalMoveY(0f, 0.2f);
             captureButtons.DOKill();
-            captureButtons.DOLocalMoveY(bottomObjectEditPanelFirstPosY, 0.2f).OnComplete(() =>
+            captureButtons.DOLocalMoveY(captureButtonsFirstPosY, 0.2f).OnComplete(() =>
             {
                 captureButtons.gameObject.SetActive(false);
             });
