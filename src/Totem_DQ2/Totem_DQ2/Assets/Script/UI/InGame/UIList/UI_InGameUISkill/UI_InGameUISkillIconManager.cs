@@ -58,7 +58,7 @@ public class UI_InGameUISkillIconManager : MonoBehaviour
     }
 
 
-    void Start()
+    void Awake()
     {
         skillIconCooltimeGaugeList[(int)Skill_Type.SKILL3].fillAmount = 1f;
         skillIconButtonList[(int)Skill_Type.SKILL3].interactable = false;
