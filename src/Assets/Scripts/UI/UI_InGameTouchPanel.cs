@@ -112,7 +112,7 @@ public class UI_InGameTouchPanel : MonoBehaviour, IPointerDownHandler, IDragHand
         {
             StopCoroutine(isPossibleCameraZoomCor);
         }
-        StartCoroutine(IsPossibleCameraZoomCor());
+        isPossibleCameraZoomCor = StartCoroutine(IsPossibleCameraZoomCor());
 
         leanCameraMove.isPossibleExecute = true;
 
