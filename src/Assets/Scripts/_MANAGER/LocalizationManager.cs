@@ -96,6 +96,7 @@ public class LocalizationManager : MonoBehaviour {
         {
             localizedText = localizedTextLanguage[M_DataManager.Instance.dbUser.nowLanguage];
         }
+        nowLanguage = M_DataManager.Instance.dbUser.nowLanguage;
 
         isReady = true;
     }
