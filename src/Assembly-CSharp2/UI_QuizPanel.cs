@@ -118,6 +118,7 @@ public class UI_QuizPanel : MonoBehaviour
     public void ClickReward()
     {
         M_SoundManager.Instance.gain.Play();
+        rewardButton.interactable = false;
 
         StartCoroutine(RewardCor());
     }
