@@ -83,7 +83,13 @@ public class UI_GetRewardPanel : MonoBehaviour
             gemPanel.gameObject.SetActive(true);
         }
         yield return new WaitForSeconds(time);
-        heartPanel.gameObject.SetActive(false);
-        gemPanel.gameObject.SetActive(false);
+        if (isHeart)
+        {
+            heartPanel.gameObject.SetActive(false);
+        }
+        else
+        {
+            gemPanel.gameObject.SetActive(false);
+        }
     }
 }
