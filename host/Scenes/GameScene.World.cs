@@ -309,7 +309,7 @@ namespace GameHost
 
             // the game flow, after the UI half's objects (see the top comment)
             O_GameFlow flow = Obj<O_GameFlow>("GameFlow", null);
-            flow.nowGameState = GameState.GENERAL;
+            flow.nowGameState = GameState.NORMAL;
             flow.isNowObjectActiveModeOn = true;
             flow.groundTopLeft = parts.groundTopLeft;
             flow.groundBottomRight = parts.groundBottomRight;

@@ -55,7 +55,7 @@ public class O_Special : P_Live
 
     protected override void CreateCoin()
     {
-        if (O_GameFlow.Instance.nowGameState == GameState.GAME)
+        if (O_GameFlow.Instance.nowGameState == GameState.NORMAL)
         {
             if (Random.Range(0, VarList.specialLiveGainGemRate).Equals(0))
             {

@@ -1,6 +1,5 @@
 public enum SetRangeColliderType
 {
     BASIC = 0,
-    GROUND = BASIC,
     RIVER = 1,
 }

@@ -1,9 +1,5 @@
 public enum GameState
 {
-    GENERAL = 0,
-    NORMAL = GENERAL,
-    PLAY = GENERAL,
-    VISIT = GENERAL,
-    GAME = GENERAL,
+    NORMAL = 0,
     EDIT = 1,
 }

@@ -566,7 +566,7 @@ public class O_GameFlow : MonoBehaviour {
 
             // 캐릭터 배치 가능한 곳 체크
             if (!Physics2D.IsTouchingLayers(SetRangeColliderList[i].coll, groundLayerMask) &&
-                SetRangeColliderList[i].setRangeColliderType == SetRangeColliderType.GROUND) {
+                SetRangeColliderList[i].setRangeColliderType == SetRangeColliderType.BASIC) {
                 uiManager.OnEditCompleteButtonControl(false);
                 return;
             }

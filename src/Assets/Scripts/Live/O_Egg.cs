@@ -72,7 +72,7 @@ public class O_Egg : P_Live {
 			spriteRenderer.DOKill();
 			spriteRenderer.DOFade(0.0f, 0.0f);
 		}
-		else if(O_GameFlow.Instance.nowGameState == GameState.VISIT)
+		else if(O_GameFlow.Instance.nowGameState == GameState.NORMAL)
 		{
 			shadowSprite.DOKill();
 			shadowSprite.DOFade(1.0f, 0.0f);

@@ -179,7 +179,7 @@ public class O_Fish : P_Live {
 
 
 		}
-		else if(O_GameFlow.Instance.nowGameState == GameState.VISIT)
+		else if(O_GameFlow.Instance.nowGameState == GameState.NORMAL)
 		{
 			spriteRenderer.DOKill();
 			spriteRenderer.DOColor(VarList.inRiverColor, 0.0f);

@@ -65,7 +65,7 @@ public class P_Object : P_Thing
     private IEnumerator Start()
     {
         yield return null; //1프레임 이후에 O_GameFlow.instance 에 접근해야 함
-        if(O_GameFlow.Instance.nowGameState==GameState.PLAY)
+        if(O_GameFlow.Instance.nowGameState==GameState.NORMAL)
         {
             OnObjectActiveMode(M_DataManager.Instance.dbUser.isNowObjectActiveModeOn);
         }
@@ -162,7 +162,7 @@ public class P_Object : P_Thing
                 tmpColor = new Color(1f, 0f, 0f, 1f);
             }
         }
-        else if (O_GameFlow.Instance.nowGameState==GameState.PLAY)
+        else if (O_GameFlow.Instance.nowGameState==GameState.NORMAL)
         {
             if (O_GameFlow.Instance.isNowObjectActiveModeOn)
             {

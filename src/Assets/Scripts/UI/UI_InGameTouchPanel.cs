@@ -123,7 +123,7 @@ public class UI_InGameTouchPanel : MonoBehaviour, IPointerDownHandler, IDragHand
         M_EventManager.Instance.PostNotification(NorvelixLibrary.EnumList.EVENT_TYPE.CONTROL_ACTIVE_BOTTOM_TAP, this, false);
 
         // 일반상태일때, 동물상태 확인하는 것
-        if (nowGameState.Equals(GameState.GENERAL) && !isNowZoom)
+        if (nowGameState.Equals(GameState.NORMAL) && !isNowZoom)
         {            
             // 클릭한 위치에 동물이 있는지 확인
             RaycastHit2D touchedLive = Physics2D.Raycast(mousePos, Vector2.zero, 0f, liveAndMixEggNestLayerMask);

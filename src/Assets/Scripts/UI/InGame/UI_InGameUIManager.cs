@@ -974,7 +974,7 @@ public class UI_InGameUIManager : MonoBehaviour, IEventListener
                 nowSelectObject.ControlZ(false);
             }
 
-            O_GameFlow.Instance.nowGameState = GameState.GENERAL;
+            O_GameFlow.Instance.nowGameState = GameState.NORMAL;
             FadeControl(topPanel, true);
             M_EventManager.Instance.PostNotification(EventType.EDIT_MODE_CHANGE, this, false);
             M_EventManager.Instance.PostNotification(EventType.REMOVE_OBJECT_BUTTON_INACTIVE, this, null);
