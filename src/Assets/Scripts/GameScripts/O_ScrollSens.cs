@@ -1,4 +1,3 @@
-using System.EnumExtension;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

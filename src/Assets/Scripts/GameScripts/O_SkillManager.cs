@@ -1,5 +1,4 @@
 using System.Collections;
-using System.EnumExtension;
 using NorvelixLibrary;
 using NorvelixLibrary.EnumList;
 using NorvelixLibrary.EventManager;

@@ -1,4 +1,3 @@
-using System.EnumExtension;
 using NorvelixLibrary;
 using NorvelixLibrary.EnumList;
 using UnityEngine;

@@ -96,7 +96,3 @@ namespace NorvelixLibrary.EnumList
 namespace NorvelixLibrary.StructList
 {
 }
-
-namespace System.EnumExtension
-{
-}
