@@ -27,13 +27,13 @@ public class O_OneSunshine : MonoBehaviour
     {
         switch (eventType)
         {
-            case EnumList.EVENT_TYPE.USE_SKILL_0_SUNSHINE_ONE_ACTIVE_CONTROL: OnUseSkill0SunshineCanvasActiveControl((bool)param); break;
+            case EnumList.EVENT_TYPE.USE_SKILL_0_SUNSHINE_ONE_ACTIVE_CONTROL: OnUseSkill0SunshineOneActiveControl((bool)param); break;
             default:
                 break;
         }
     }
 
-    private void OnUseSkill0SunshineCanvasActiveControl(bool param)
+    private void OnUseSkill0SunshineOneActiveControl(bool param)
     {
         if (param)
         {

@@ -162,9 +162,5 @@ public class SocialPlatformManager : MonoBehaviour {
         }
     }
 
-    private static Action<bool> ss;
-    private static Action<bool> st;
-    private static Action<bool> su;
-
     private System.Text.StringBuilder sb = new System.Text.StringBuilder();
 }

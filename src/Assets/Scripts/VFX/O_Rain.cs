@@ -35,8 +35,8 @@ public class O_Rain : MonoBehaviour
         SetRandomSprite();
         SetRandomOpacity();
         trans.position = create;
-        float duration = (finish - create).magnitude;
-        trans.DOMove(finish, duration * 0.06f).SetEase(Ease.Linear).onComplete += onMeetGround;
+        float distance = (finish - create).magnitude;
+        trans.DOMove(finish, distance * 0.06f).SetEase(Ease.Linear).onComplete += onMeetGround;
     }
 
     void SetRandomSprite()

@@ -423,7 +423,7 @@ public class UI_InGameUIManager : MonoBehaviour, IEventListener
         M_EventManager.Instance.PostNotification(EventType.CREATE_INTERACTION_TEXT, this, "애벌레가조타");
     }
 
-    public void asdad()
+    public void TmpCreateFish()
     {
         M_EventManager.Instance.PostNotification(
             EventType.CREATE_ANIMAL, this,
