@@ -238,7 +238,7 @@ public class O_Fish : P_Live {
 		if(tmpIsContactObject)
 		{
 			M_DataManager.Instance.OnUpdateNowActiveLivePos(liveType, index, trans.position);
-			dir = (Quaternion.Euler(0.0f, 0.0f, (float)(Random.Range(-45, 45))) * Vector2.down).normalized;
+			dir = (Quaternion.Euler(0.0f, 0.0f, Random.Range(-45, 45)) * Vector2.down).normalized;
 		}
 		else
 		{

@@ -57,7 +57,7 @@ public class UI_InGameUIEggElement : MonoBehaviour
 
     public IEnumerator HatchTimeShow()
     {
-        float tmpTime = 1f / (float)(M_DataManager.Instance.mixRecipeInfo[nowNest.activeEggIndex].hatchSpendSeconds);
+        float tmpTime = 1f / M_DataManager.Instance.mixRecipeInfo[nowNest.activeEggIndex].hatchSpendSeconds;
         while (true)
         {
             System.TimeSpan tmpRemainTime = nowNest.hatchEggTime - UnbiasedTime.Instance.Now();

@@ -72,8 +72,6 @@ public class UI_InGameBookPanelParent : MonoBehaviour
 
     void UpdateSetActive()
     {
-        int[] tmpArray = dataManager.dbUser.nowLiveLevel[liveType];
-
         for (int i = 0; i < elementList.Count; i++)
         {
             UpdateSetActiveElement(i);

@@ -494,7 +494,7 @@ public class UI_InGameUIManager : MonoBehaviour, IEventListener
         touchPanel.raycastTarget = false;
 
         yield return new WaitForSeconds(1f);
-        mainCamera.DOOrthoSize((float)VarList.GetCameraSize(M_DataManager.Instance.dbUser.nowHomeTreeLevel), 1f);
+        mainCamera.DOOrthoSize(VarList.GetCameraSize(M_DataManager.Instance.dbUser.nowHomeTreeLevel), 1f);
 
         whiteCover.SetActive(true);
         whiteCover.GetComponent<Image>().DOFade(1f, 0f);

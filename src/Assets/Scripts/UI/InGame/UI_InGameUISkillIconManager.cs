@@ -529,8 +529,6 @@ public class UI_InGameUISkillIconManager : MonoBehaviour
     {
         if (gameObject.activeInHierarchy)
         {
-            DateTime tmp = UnbiasedTime.Instance.Now();
-
             if (skillIconCor[tmpSkillIndex] != null)
             {
                 StopCoroutine(skillIconCor[tmpSkillIndex]);

@@ -16,7 +16,7 @@ public class LocalizedText : MonoBehaviour
 
     private void InitEventListener()
     {
-        M_EventManager.Instance.AddListener(NorvelixLibrary.EnumList.EVENT_TYPE.CHANGE_LANGUAGE, new NorvelixLibrary.EventManager.OnEvent(OnEvent));
+        M_EventManager.Instance.AddListener(NorvelixLibrary.EnumList.EVENT_TYPE.CHANGE_LANGUAGE, OnEvent);
     }
     public void OnEvent(NorvelixLibrary.EnumList.EVENT_TYPE eventType, Component sender, object param = null)
     {
