@@ -277,11 +277,11 @@ public static class VarList
     {
         if(tmpLevel >= 15)
         {
-            return 80;
+            return cameraSizeLevel15;
         }
         else
         {
-            return 11 + (tmpLevel - 1) * 3;
+            return cameraSizeLevel1 + (tmpLevel - 1) * 3;
         }
     }
 

@@ -46,8 +46,8 @@ public class O_SkillManager : MonoBehaviour
     {
         var nowTime = UnbiasedTime.Instance.Now();
 
-        var skill0EffectTime = dataManager.dbUser.skillFinishTime[0] - nowTime;
-        var skill0CooltimeEffectTime = dataManager.dbUser.skillCooltimeFinishTime[0] - nowTime;
+        var skill0EffectTime = dataManager.dbUser.skillFinishTime[(int)PrismType.SKY] - nowTime;
+        var skill0CooltimeEffectTime = dataManager.dbUser.skillCooltimeFinishTime[(int)PrismType.SKY] - nowTime;
 
         if (skill0EffectTime.TotalSeconds > 0) // -Skill0
         {
@@ -64,8 +64,8 @@ public class O_SkillManager : MonoBehaviour
             M_EventManager.Instance.PostNotification(EnumList.EVENT_TYPE.USE_SKILL_0_SUNSHINE_CANVAS_ACTIVE_CONTROL, this, false);
         }
 
-        var skill1EffectTime = dataManager.dbUser.skillFinishTime[1] - nowTime;
-        var skill1CooltimeEffectTime = dataManager.dbUser.skillCooltimeFinishTime[1] - nowTime;
+        var skill1EffectTime = dataManager.dbUser.skillFinishTime[(int)PrismType.WATER] - nowTime;
+        var skill1CooltimeEffectTime = dataManager.dbUser.skillCooltimeFinishTime[(int)PrismType.WATER] - nowTime;
 
         if (skill1EffectTime.TotalSeconds > 0) // -Skill1
         {
@@ -82,7 +82,7 @@ public class O_SkillManager : MonoBehaviour
             rainDrop.StopRain();
         }
 
-        var skill3CooltimeEffectTime = dataManager.dbUser.skillCooltimeFinishTime[3] - nowTime;
+        var skill3CooltimeEffectTime = dataManager.dbUser.skillCooltimeFinishTime[(int)PrismType.RECHARGE] - nowTime;
         if (skill3CooltimeEffectTime.TotalSeconds > 0) // -Skill 3
         {
             StartCoroutine(CalculateFinishSkill3CooltimeEnd());
@@ -92,7 +92,7 @@ public class O_SkillManager : MonoBehaviour
             isNowApplySkill3CoolTime = false;
         }
 
-        var skill2CooltimeEffectTime = dataManager.dbUser.skillCooltimeFinishTime[2] - nowTime;
+        var skill2CooltimeEffectTime = dataManager.dbUser.skillCooltimeFinishTime[(int)PrismType.HUMAN] - nowTime;
         if (skill2CooltimeEffectTime.TotalSeconds > 0) // -Skill 2
         {
             StartCoroutine(CalculateFinishSkill2CooltimeEnd((float)skill2CooltimeEffectTime.TotalSeconds));

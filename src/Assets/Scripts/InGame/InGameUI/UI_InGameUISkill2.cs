@@ -48,7 +48,7 @@ public class UI_InGameUISkill2 : P_InGameUpgradeTapElement
 		UpdateInfo ();
 		ButtonCoinActiveControl ();
 		
-		M_EventManager.Instance.PostNotification(EVENT_TYPE.UPDATE_SKILL_ICON_GAUGE, this, 2);
+		M_EventManager.Instance.PostNotification(EVENT_TYPE.UPDATE_SKILL_ICON_GAUGE, this, skillIndex);
 	}
 
 	public override void UpdateInfo()

@@ -325,8 +325,8 @@ public class UI_InGameUISkillIconManager : MonoBehaviour
                 }
                 else
                 {
-                    skillIconCooltimeGaugeList[0].gameObject.SetActive(false);
-                    skillIconEffectGaugeList[0].gameObject.SetActive(false);
+                    skillIconCooltimeGaugeList[(int)Skill_Type.SKILL0].gameObject.SetActive(false);
+                    skillIconEffectGaugeList[(int)Skill_Type.SKILL0].gameObject.SetActive(false);
                     skillIconCooltimeGaugeList[tmpSkillIndex].fillAmount = 1f;
                     skillIconButtonList[tmpSkillIndex].interactable = true;
 
@@ -403,8 +403,8 @@ public class UI_InGameUISkillIconManager : MonoBehaviour
                 }
                 else
                 {
-                    skillIconCooltimeGaugeList[1].gameObject.SetActive(false);
-                    skillIconEffectGaugeList[1].gameObject.SetActive(false);
+                    skillIconCooltimeGaugeList[(int)Skill_Type.SKILL1].gameObject.SetActive(false);
+                    skillIconEffectGaugeList[(int)Skill_Type.SKILL1].gameObject.SetActive(false);
                     skillIconCooltimeGaugeList[tmpSkillIndex].fillAmount = 1f;
                     skillIconButtonList[tmpSkillIndex].interactable = true;
 
