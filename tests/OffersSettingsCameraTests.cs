@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Issue 8/8: time-limited offers, purchases, settings, the back key, the rate popup, the SDKs at
+    /// <summary>Time-limited offers, purchases, settings, the back key, the rate popup, the SDKs at
     /// start and the camera, played through the scene the host builds.</summary>
     public class OffersSettingsCameraTests
     {
@@ -49,7 +49,7 @@ namespace Tests
             finally { UnityPurchasing.ApprovePurchasesForTests = false; }
         }
 
-        // ---- job 1: time-limited offers ----
+        // ---- time-limited offers ----
 
         [Fact]
         public void TheTreeAtLevel5StartsPackage0sOfferWhoseIconCountsDownAndWhosePopupClosesWhenTimeIsUp()
@@ -134,7 +134,7 @@ namespace Tests
             Assert.DoesNotContain("Pack0", screen);
         }
 
-        // ---- job 2: purchases ----
+        // ---- purchases ----
 
         [Fact]
         public void OnThisMachineAPurchaseIsRefusedTheCoverGoesAwayAndNothingIsGranted()
@@ -224,7 +224,7 @@ namespace Tests
             Assert.Equal(0, EngineHost.ExceptionCount);
         }
 
-        // ---- job 3: settings ----
+        // ---- settings ----
 
         [Fact]
         public void SettingsMuteTheSoundsSwitchTheLanguageShowCreditsOpenLinksShareAndQuit()
@@ -329,7 +329,7 @@ namespace Tests
             Assert.Contains("UI/Tutorial/Panel/Finger0", play.Show());
         }
 
-        // ---- job 4: the back key ----
+        // ---- the back key ----
 
         [Fact]
         public void TheBackKeyOpensTheExitPopupNoClosesItTheNextBackOpensItAgainAndYesQuits()
@@ -355,7 +355,7 @@ namespace Tests
             Assert.DoesNotContain("UI/Popups/Exit", play.Show());
         }
 
-        // ---- job 5: the rate popup ----
+        // ---- the rate popup ----
 
         [Theory]
         [InlineData("Rate", 1)]
@@ -383,7 +383,7 @@ namespace Tests
             Assert.DoesNotContain("UI/Popups/Rate", play.Show());
         }
 
-        // ---- job 6: the SDKs at start ----
+        // ---- the SDKs at start ----
 
         [Fact]
         public void AtStartTheAdsPrivacyPromotionSignInAndFacebookAreAskedAndTheGameGoesOn()
@@ -397,7 +397,7 @@ namespace Tests
             Assert.Equal(0, EngineHost.ExceptionCount);
         }
 
-        // ---- job 7: the camera ----
+        // ---- the camera ----
 
         [Fact]
         public void DoubleTapZoomsInOnThePointDragPansInsideTheRangeAndPinchZoomsBetweenItsLimits()

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Issue 5/8: quests, achievements, daily goals, the book, species upgrades, the home tree and its
+    /// <summary>Quests, achievements, daily goals, the book, species upgrades, the home tree and its
     /// stat rows, bottom tabs; each from a player who has finished the tutorial (tree level 2, quest 2 done).</summary>
     public class ProgressTests
     {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Issue 7: the shop, edit mode, the object-active toggle, eggs and nests, the river and its fish.</summary>
+    /// <summary>The shop, edit mode, the object-active toggle, eggs and nests, the river and its fish.</summary>
     public class ShopEditEggRiverTests
     {
         static M_DataManager Data { get { return M_DataManager.Instance; } }
@@ -47,10 +47,10 @@ namespace Tests
         }
 
         static string Field(Play p) { return p.Show().Split("field:").Last(); }
-        static string Refused(Play p, string line) { return p.Game.Run(line); }
+        static string Answer(Play p, string line) { return p.Game.Run(line); }
         static Vector3 Pos(P_Live live) { return live.trans.position; }
 
-        // ---- 1. buying objects ----
+        // ---- buying objects ----
 
         [Fact]
         public void BuyingAnObjectPaysItsPriceWhichRisesPerCopyAndPutsItInTheEditList()
@@ -69,7 +69,7 @@ namespace Tests
             p.Do("click " + leaf + "elementListButton", "wait 1");
             Assert.Equal("22", Data.dbUser.nowCoin.ToString());
             Assert.Contains("elementListButtonCoinText: \"76\"", p.Show(leaf.TrimEnd('/')));
-            Assert.StartsWith("cannot be pressed", Refused(p, "click " + leaf + "elementListButton"));
+            Assert.StartsWith("cannot be pressed", Answer(p, "click " + leaf + "elementListButton"));
             Assert.Equal(2, Data.dbUser.nowObjectCount[0]);
             Assert.True(Data.dbUser.isShouldShowNewObject[0]);
 
@@ -81,7 +81,7 @@ namespace Tests
         [Fact]
         public void AGemObjectChargesTheRisingGemPriceItShows()
         {
-            // slip mended in UI_InGameBuyTapElement line 214: it charged buyPrice (30) for every copy
+            // each copy costs the risen gem price, not the base buyPrice (30)
             using var p = new Player { gems = 100 }.Start();
             const string tree = "UI/Panels/Shop/Animal/BuyRow(Clone)[25]/";
             p.Do("click UI/Bottom/Shop", "wait 1", "click " + tree + "elementListButton", "wait 1");
@@ -90,10 +90,10 @@ namespace Tests
             p.Do("click " + tree + "elementListButton", "wait 1");
             Assert.Equal(30, Data.dbUser.nowGem);
             Assert.Contains("elementListButtonCoinText: \"50\"", p.Show(tree.TrimEnd('/')));
-            Assert.StartsWith("cannot be pressed", Refused(p, "click " + tree + "elementListButton"));
+            Assert.StartsWith("cannot be pressed", Answer(p, "click " + tree + "elementListButton"));
         }
 
-        // ---- 2. buying eggs ----
+        // ---- buying eggs ----
 
         [Fact]
         public void BuyingAnEggPaysGemsAndLaysTheEggOnTheFieldForGood()
@@ -103,14 +103,14 @@ namespace Tests
                  "click UI/Panels/Shop/Eggs/Egg0/elementListButton", "wait 1");
             Assert.Equal(15, Data.dbUser.nowGem);
             Assert.Contains("egg 0 at (0.0, 0.0)", Field(p));
-            Assert.StartsWith("cannot be pressed", Refused(p, "click UI/Panels/Shop/Eggs/Egg1/elementListButton"));
+            Assert.StartsWith("cannot be pressed", Answer(p, "click UI/Panels/Shop/Eggs/Egg1/elementListButton"));
 
             p.Restart(2);
             Assert.Single(Data.dbUser.nowActiveLive[LiveType.EGG]);
             Assert.Contains("egg 0 at (0.0, 0.0)", Field(p));
         }
 
-        // ---- 3. edit mode ----
+        // ---- edit mode ----
 
         [Fact]
         public void EditModePlacesMovesTurnsAndRemovesObjectsAndTheLayoutIsKept()
@@ -122,7 +122,7 @@ namespace Tests
             // placed at the camera centre, on the tree's trunk: red, Done waits
             p.Do("click UI/Edit/Drawer/Animal/EditRow(Clone)[0]/editButton", "wait 1");
             Assert.Contains("object 0 overlapping another red at (0.0, 0.0)", Field(p));
-            Assert.StartsWith("cannot be pressed", Refused(p, "click UI/Edit/Done"));
+            Assert.StartsWith("cannot be pressed", Answer(p, "click UI/Edit/Done"));
             p.Drag(Vector3.zero, new Vector3(3, 4, 0));
             Assert.Contains("object 0 at (3.0, 4.0)", Field(p));
 
@@ -156,7 +156,7 @@ namespace Tests
             p.Do("click UI/Edit/Drawer/Animal/EditRow(Clone)[0]/editButton", "wait 1");
             p.Drag(Vector3.zero, new Vector3(3, 5, 0));
             Assert.Contains("object 0 overlapping another red at (3.0, 5.0)", Field(p));
-            Assert.StartsWith("cannot be pressed", Refused(p, "click UI/Edit/Done"));
+            Assert.StartsWith("cannot be pressed", Answer(p, "click UI/Edit/Done"));
             p.Drag(new Vector3(3, 5, 0), new Vector3(-3, 5, 0));
             Assert.DoesNotContain("cannot be pressed", p.Show("UI/Edit/Done"));
 
@@ -164,7 +164,7 @@ namespace Tests
             p.Do("click UI/Edit/Drawer/Tabs/Fish", "wait 1", "click UI/Edit/Drawer/Fish/EditRow(Clone)[10]/editButton", "wait 1");
             p.Drag(Vector3.zero, new Vector3(0, -6, 0));
             Assert.Contains("object 76 off its ground red at (0.0, -6.0)", Field(p));
-            Assert.StartsWith("cannot be pressed", Refused(p, "click UI/Edit/Done"));
+            Assert.StartsWith("cannot be pressed", Answer(p, "click UI/Edit/Done"));
             p.Do("touch 0 -6", "wait 1", "click UI/TouchAndRemove/RemoveButton", "wait 1", "click UI/Edit/Done", "wait 1");
         }
 
@@ -181,7 +181,7 @@ namespace Tests
             Assert.Equal(0f, GameScene.Last.createButton.specialEffectReduceGaugeSpeed);
         }
 
-        // ---- 4. the object-active toggle ----
+        // ---- the object-active toggle ----
 
         [Fact]
         public void TheObjectToggleFadesObjectsAndTheTreeAndIsKept()
@@ -209,7 +209,7 @@ namespace Tests
             Assert.Equal(alpha, nest.spriteRenderer[0].color.a);
         }
 
-        // ---- 5. eggs and nests ----
+        // ---- eggs and nests ----
 
         static readonly Vector3 NestAt = new Vector3(0, -6, 0);
 
@@ -253,7 +253,7 @@ namespace Tests
             // the unicorn egg wants animals 5 and 7: none here
             p.Drag(new Vector3(3, -3, 0), NestAt);
             Assert.Contains("UI/Popups/Nest/Recipe/Part1/Count: \"0/1\"", p.Show("UI/Popups/Nest"));
-            Assert.StartsWith("cannot be pressed", Refused(p, "click UI/Popups/Nest/Mix"));
+            Assert.StartsWith("cannot be pressed", Answer(p, "click UI/Popups/Nest/Mix"));
             Assert.Equal(Color.gray, popup.nestElementPartsBackImage[0].color);
             p.Do("click UI/Popups/Nest/Close", "wait 1");
             p.Drag(NestAt, new Vector3(4, -3, 0));
@@ -261,7 +261,6 @@ namespace Tests
             Assert.Contains("nest (object 35), empty", Field(p));
 
             // the phoenix egg's animals are all here: Mix, and no slot stays gray
-            // (slip mended in UI_InGameUINestElement line 56: a slot once gray stayed gray)
             p.Drag(new Vector3(-3, -3, 0), NestAt);
             Assert.Contains("UI/Popups/Nest/Mix\n", p.Show("UI/Popups/Nest") + "\n");
             Assert.Equal(Color.white, popup.nestElementPartsBackImage[0].color);
@@ -293,14 +292,14 @@ namespace Tests
             using var p = new Player { animals = new[] { 2, 2, 4 }, placed = new[] { (35, NestAt) }, eggs = new[] { 0 } }.Start();
             p.Drag(new Vector3(-3, -3, 0), NestAt);
             p.Do("click UI/Popups/Nest/Mix", "wait 58", "touch 0 -5.8", "wait 1");
-            Assert.StartsWith("cannot be pressed", Refused(p, "click UI/Popups/Egg/HatchButton"));
+            Assert.StartsWith("cannot be pressed", Answer(p, "click UI/Popups/Egg/HatchButton"));
             p.Do("wait 2");
             Assert.Contains("UI/Popups/Egg/HatchButton", p.Show("UI/Popups/Egg"));
             p.Do("click UI/Popups/Egg/HatchButton", "wait 1");
             Assert.Contains("special 0 at", Field(p));
         }
 
-        // ---- 6. the river ----
+        // ---- the river ----
 
         [Fact]
         public void AtTreeLevel15TheRiverOpensWithFishEggsThatMergeAndSwimBack()
@@ -331,7 +330,7 @@ namespace Tests
             Assert.True(Pos(fish).y < -56, "the fish swam back to the river, now at " + Pos(fish));
             p.Do("click UI/Bottom/Tree", "wait 1");
             Assert.Contains("HomeTree/elementListButtonCoinText: \"MAX\"", p.Show());
-            Assert.StartsWith("cannot be pressed", Refused(p, "click UI/Panels/Tree/HomeTree/elementListButton"));
+            Assert.StartsWith("cannot be pressed", Answer(p, "click UI/Panels/Tree/HomeTree/elementListButton"));
             Assert.Equal(0, EngineHost.ExceptionCount);
         }
 

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Issue 8: skills 0-3 and their upgrades, free gems by ad, the gold apple, the offline reward.</summary>
+    /// <summary>Skills 0-3 and their upgrades, free gems by ad, the gold apple, the offline reward.</summary>
     public class SkillAdsOfflineTests
     {
         /// <summary>A player past the tutorial (set through the game's own save), with these gems and 5 animals

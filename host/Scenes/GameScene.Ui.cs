@@ -26,7 +26,7 @@ namespace GameHost
             GameObject ui = SceneKit.Ui("UI", null);
             ((RectTransform)ui.transform).sizeDelta = new Vector2(1242, 2208);
             ui.AddComponent<Canvas>();
-            u.uim = ui.AddComponent<UI_InGameUIManager>();
+            u.uiManager = ui.AddComponent<UI_InGameUIManager>();
             u.root = ui.transform;
 
             BuildTouchLayer(u);
@@ -47,7 +47,7 @@ namespace GameHost
             O_ScrollSens sens = es.AddComponent<O_ScrollSens>();
             SetPrivate(sens, "eventSystem", eventSystem);
 
-            refs.uiManager = u.uim;
+            refs.uiManager = u.uiManager;
             refs.touchPanel = u.touchPanel;
             refs.touchPanelImage = u.touchPanel.GetComponent<Image>();
             refs.animalCountUi = u.animalCount;
@@ -63,7 +63,7 @@ namespace GameHost
         static partial void LinkUi(Refs refs)
         {
             UiParts u = refs.ui;
-            UI_InGameUIManager m = u.uim;
+            UI_InGameUIManager m = u.uiManager;
             m.leanCameraMove = refs.leanCameraMove;
             m.leanCameraZoom = refs.leanCameraZoom;
             m.mainCamera = refs.camera;
@@ -95,15 +95,15 @@ namespace GameHost
             touch.color = new Color(1f, 1f, 1f, 0f);
             touch.raycastTarget = true;
             u.touchPanel = touch.gameObject.AddComponent<UI_InGameTouchPanel>();
-            u.touchPanel.uiManager = u.uim;
+            u.touchPanel.uiManager = u.uiManager;
 
-            Button remove = UiButton("RemoveButton", holder.transform, 0, 0, u.uim, "ClickRemoveObject");
-            UiButton("Rotate", remove.transform, 120, 0, u.uim, "ClickRotateObject");   // child 0
+            Button remove = UiButton("RemoveButton", holder.transform, 0, 0, u.uiManager, "ClickRemoveObject");
+            UiButton("Rotate", remove.transform, 120, 0, u.uiManager, "ClickRotateObject");   // child 0
             remove.gameObject.SetActive(false);
 
-            u.uim.touchAndRemovePanel = holder.transform;
-            u.uim.touchPanel = touch;
-            u.uim.removeObjectButton = remove.transform;
+            u.uiManager.touchAndRemovePanel = holder.transform;
+            u.uiManager.touchPanel = touch;
+            u.uiManager.removeObjectButton = remove.transform;
 
             // the lock over the river until tree level 15; it follows the river's x inside the camera
             u.riverLock = UiImage("RiverLock", u.root, 0, 700, 120, 120).gameObject.AddComponent<UI_InGameLockIcon>();
@@ -114,7 +114,7 @@ namespace GameHost
         /// buttons for settings, book, achievements, time sale, object effects and capture.</summary>
         static void BuildTop(UiParts u)
         {
-            UI_InGameUIManager m = u.uim;
+            UI_InGameUIManager m = u.uiManager;
             Transform top = SceneKit.Ui("Top", u.root).transform;
             m.topPanel = top;
 
@@ -186,7 +186,7 @@ namespace GameHost
         /// mode button; the auto-create button beside it.</summary>
         static void BuildBottom(UiParts u)
         {
-            UI_InGameUIManager m = u.uim;
+            UI_InGameUIManager m = u.uiManager;
             Transform bottom = SceneKit.Ui("Bottom", u.root, 0, HiddenBelow).transform;
             m.bottomButtons = bottom;
 
@@ -246,7 +246,7 @@ namespace GameHost
         /// <summary>The skill icons (slide in from the left; the toggle opens and closes them).</summary>
         static void BuildSkills(UiParts u)
         {
-            UI_InGameUIManager m = u.uim;
+            UI_InGameUIManager m = u.uiManager;
             Transform skills = SceneKit.Ui("Skills", u.root, SkillsClosedX, HiddenBelow).transform;
             m.skillUsePanel = skills;
             Button toggle = UiButton("Toggle", skills, -560, -700, m, "ClickSkillOpenOrClose");
@@ -289,7 +289,7 @@ namespace GameHost
         /// <summary>Capture mode: the share button and the way back, shown instead of the HUD.</summary>
         static void BuildCapture(UiParts u)
         {
-            UI_InGameUIManager m = u.uim;
+            UI_InGameUIManager m = u.uiManager;
             Transform capture = SceneKit.Ui("Capture", u.root, 0, HiddenBelow).transform;
             m.captureButtons = capture;
             UiButton("Share", capture, -150, -960, m, "ClickShare");

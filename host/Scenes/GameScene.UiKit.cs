@@ -19,7 +19,7 @@ namespace GameHost
         /// <summary>What the parts of the UI build hand to each other.</summary>
         internal sealed class UiParts
         {
-            public UI_InGameUIManager uim;
+            public UI_InGameUIManager uiManager;
             public Transform root, prefabs;
 
             // prefabs

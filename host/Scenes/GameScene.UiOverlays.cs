@@ -11,7 +11,7 @@ namespace GameHost
     {
         static void BuildOverlays(UiParts u)
         {
-            UI_InGameUIManager m = u.uim;
+            UI_InGameUIManager m = u.uiManager;
 
             // hearts or gems fly from the field to their counter
             UI_GetRewardPanel reward = SceneKit.Ui<UI_GetRewardPanel>("GetReward", u.root);
@@ -102,7 +102,7 @@ namespace GameHost
         /// steps go on when the player drags on the field (the touch panel is lifted above them meanwhile).</summary>
         static void BuildTutorial(UiParts u)
         {
-            UI_InGameUIManager m = u.uim;
+            UI_InGameUIManager m = u.uiManager;
             GameObject canvas = SceneKit.Ui("Tutorial", u.root);
             m.tutorialCanvas = canvas.AddComponent<Canvas>();
             Image panel = UiImage("Panel", canvas.transform, 0, 0, 1242, 2208);
@@ -164,7 +164,7 @@ namespace GameHost
         /// the river tab locks gathered while building.</summary>
         static void BuildManagerData(UiParts u)
         {
-            UI_InGameUIManager m = u.uim;
+            UI_InGameUIManager m = u.uiManager;
             m.animalSprite = SceneKit.Art("Animal", 25);
             m.animalThumbnail = SceneKit.Art("AnimalThumbnail", 25);
             m.fishSprite = SceneKit.Art("Fish", 10);

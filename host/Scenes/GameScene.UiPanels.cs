@@ -12,7 +12,7 @@ namespace GameHost
     {
         static void BuildTabPanels(UiParts u)
         {
-            UI_InGameUIManager m = u.uim;
+            UI_InGameUIManager m = u.uiManager;
             GameObject holder = SceneKit.Ui("Panels", u.root);
             m.inGamePanel = holder.transform;
 
@@ -175,7 +175,7 @@ namespace GameHost
         /// it) and the Done button, which O_GameFlow enables only while every placement is valid.</summary>
         static void BuildEdit(UiParts u)
         {
-            UI_InGameUIManager m = u.uim;
+            UI_InGameUIManager m = u.uiManager;
             Transform edit = SceneKit.Ui("Edit", u.root, 0, PanelHiddenY).transform;
             m.bottomObjectEditPanel = edit;
 

@@ -12,7 +12,7 @@ namespace GameHost
     {
         static void BuildPopups(UiParts u)
         {
-            UI_InGameUIManager m = u.uim;
+            UI_InGameUIManager m = u.uiManager;
             Transform popups = SceneKit.Ui("Popups", u.root).transform;
             Transform w;
 

@@ -63,7 +63,6 @@ namespace UnityEngine
             foreach (GameObject go in roots.ToArray()) if (!go.keptOnLoad) DestroyNow(go, true);
             ActiveSceneIndex = index;
             loadingScene = index;
-            int before = roots.Count;
             var kept = new HashSet<GameObject>(roots);
             loading = true;
             try { scenes[index].build(); }
@@ -90,7 +89,7 @@ namespace UnityEngine
             foreach (Behaviour b in Live()) if (b.started && b is MonoBehaviour) Send(b, "Update");
             RunTimers();
             Updated?.Invoke();
-            Resume(c => c.wait == null || (c.wait is WaitForSeconds w && Time.time >= c.resumeAt)
+            Resume(c => c.wait == null || (c.wait is WaitForSeconds && Time.time >= c.resumeAt)
                 || (c.wait is Coroutine other && other.done) || (c.wait is AsyncOperation op && op.isDone));
             foreach (Behaviour b in Live()) if (b.started && b is MonoBehaviour) Send(b, "LateUpdate");
             FlushDestroy();
